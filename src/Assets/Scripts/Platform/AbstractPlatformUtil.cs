@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+namespace Assets.Scripts.Platform
+{
+	/// <summary>
+	/// What differs between the platforms the game runs on.
+	/// </summary>
+	public abstract class AbstractPlatformUtil : MonoBehaviour
+	{
+		public static AbstractPlatformUtil Instance { get; protected set; }
+
+		public int OriginalQualityLevel { get; protected set; }
+
+		/// <summary>
+		/// Raised with the new width, height and full-screen flag.
+		/// </summary>
+		public Action<int, int, bool> OnResolutionChange;
+
+		protected virtual void Awake()
+		{
+			Instance = this;
+			OriginalQualityLevel = QualitySettings.GetQualityLevel();
+		}
+
+		public abstract bool IsVRMode();
+
+		public abstract bool AreModsSupported();
+	}
+}
