@@ -1,0 +1,83 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Runs the main scene: moves the game between its states, Transitioning while a state changes.
+/// </summary>
+public class SceneManager : MonoBehaviour
+{
+	public enum State
+	{
+		Setup,
+		Gameplay,
+		PostGame,
+		Unlock,
+		Transitioning,
+		ModManager
+	}
+
+	public static SceneManager Instance { get; private set; }
+
+	/// <summary>
+	/// The player's camera and hands (the VR rig in VR mode).
+	/// </summary>
+	public GameObject PlayerController;
+
+	public State CurrentState { get; protected set; }
+
+	public SetupState SetupState { get; protected set; }
+	public GameplayState GameplayState { get; protected set; }
+	public ModManagerState ModManagerState { get; protected set; }
+
+	protected SceneState currentSceneState;
+
+	protected static log4net.ILog logger = log4net.LogManager.GetLogger(typeof(SceneManager));
+
+	protected void Awake()
+	{
+		Instance = this;
+		CurrentState = State.Transitioning;
+		SetupState = new SetupState();
+		GameplayState = new GameplayState();
+		ModManagerState = new ModManagerState();
+	}
+
+	private void Start()
+	{
+		EnterSetupState();
+	}
+
+	public void EnterSetupState()
+	{
+		EnterState(State.Setup, SetupState);
+	}
+
+	public void EnterModManagerState()
+	{
+		EnterState(State.ModManager, ModManagerState);
+	}
+
+	protected void EnterState(State state, SceneState sceneState)
+	{
+		StartCoroutine(ChangeState(state, sceneState));
+	}
+
+	/// <summary>
+	/// Leaves the current state behind the loading overlay, then enters the next.
+	/// </summary>
+	protected IEnumerator ChangeState(State state, SceneState sceneState)
+	{
+		logger.InfoFormat("Changing state from {0} to {1}", CurrentState, state);
+		CurrentState = State.Transitioning;
+		LoadingOverlay.Instance.Show();
+		if (currentSceneState != null)
+		{
+			currentSceneState.ExitState();
+		}
+		yield return new WaitForSeconds(0.5f);
+		currentSceneState = sceneState;
+		sceneState.EnterState();
+		CurrentState = state;
+		LoadingOverlay.Instance.Hide();
+	}
+}
