@@ -109,9 +109,9 @@ public class BindingDisplay : MonoBehaviour
 					{
 						ButtonCallout buttonCallout = UnityEngine.Object.Instantiate(ButtonCallout);
 						buttonCallout.transform.parent = base.transform;
-						// Every clone gets the same offset of one template width plus spacing, so
-						// with three or more icons the extra clones sit on top of each other.
-						buttonCallout.transform.localPosition = ButtonCallout.transform.localPosition + new Vector3(ButtonCallout.GetSize().x, 0f, 0f) + new Vector3(HorzSpacing, 0f, 0f);
+						// The k-th clone sits k template widths plus spacing along, so the icons
+						// form one row with none on top of another.
+						buttonCallout.transform.localPosition = ButtonCallout.transform.localPosition + new Vector3((ButtonCallout.GetSize().x + HorzSpacing) * k, 0f, 0f);
 						buttonCallout.Set(combinedIcons[k]);
 						buttonCallouts.Add(buttonCallout);
 					}

@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Input
+{
+	public enum ControlType
+	{
+		Gamepad,
+		KeyboardAndMouse
+	}
+}
