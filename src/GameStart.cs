@@ -24,6 +24,8 @@ public class GameStart : MonoBehaviour
 		}
 		DontDestroyOnLoad(gameObject);
 		gameObject.AddComponent<PCPlatformUtil>();
+		gameObject.AddComponent<KTInputManager>();
+		gameObject.AddComponent<ButtonCalloutManager>();
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
 	}
 }

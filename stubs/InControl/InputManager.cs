@@ -75,6 +75,8 @@ namespace InControl
 		}
 	}
 
+	// Runs before the game's behaviours, so they read this frame's input.
+	[DefaultExecutionOrder(-1000)]
 	internal class InputManagerUpdater : MonoBehaviour
 	{
 		private void Update()

@@ -118,7 +118,20 @@ namespace UnityEngine
 
 		private static List<MonoBehaviour> Behaviours()
 		{
-			return GameObject.Live().SelectMany(go => go.Components).OfType<MonoBehaviour>().ToList();
+			return GameObject.Live().SelectMany(go => go.Components).OfType<MonoBehaviour>().OrderBy(ExecutionOrder).ToList();
+		}
+
+		private static readonly Dictionary<Type, int> executionOrders = new Dictionary<Type, int>();
+
+		private static int ExecutionOrder(MonoBehaviour b)
+		{
+			int order;
+			if (!executionOrders.TryGetValue(b.GetType(), out order))
+			{
+				DefaultExecutionOrder attribute = (DefaultExecutionOrder)Attribute.GetCustomAttribute(b.GetType(), typeof(DefaultExecutionOrder));
+				executionOrders[b.GetType()] = order = attribute == null ? 0 : attribute.order;
+			}
+			return order;
 		}
 
 		private static void Send(List<MonoBehaviour> behaviours, string message)

@@ -179,6 +179,17 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>Behaviours of a lower order get their messages first in each frame (default 0).</summary>
+	public class DefaultExecutionOrder : System.Attribute
+	{
+		public DefaultExecutionOrder(int order)
+		{
+			this.order = order;
+		}
+
+		public int order { get; private set; }
+	}
+
 	public class ContextMenu : System.Attribute
 	{
 		public ContextMenu(string itemName)
