@@ -13,6 +13,8 @@ public class GameStart : MonoBehaviour
 	/// </summary>
 	public string[] CommandLine = new string[0];
 
+	public const string LoadingSceneName = "loadingScene";
+
 	protected static log4net.ILog logger = log4net.LogManager.GetLogger(typeof(GameStart));
 
 	private void Awake()
@@ -26,6 +28,30 @@ public class GameStart : MonoBehaviour
 		gameObject.AddComponent<PCPlatformUtil>();
 		gameObject.AddComponent<KTInputManager>();
 		gameObject.AddComponent<ButtonCalloutManager>();
+		gameObject.AddComponent<LoadingOverlay>();
+		new GameObject("MenuManager").AddComponent<MenuManager>().transform.parent = transform;
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
+	}
+
+	private void Start()
+	{
+		UnityEngine.SceneManagement.SceneManager.LoadScene(LoadingSceneName);
+	}
+
+	/// <summary>
+	/// Makes each scene's objects: the title in the loading scene, the scene manager in the main scene.
+	/// </summary>
+	protected void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+	{
+		LoadingOverlay.Instance.Hide();
+		if (scene.name == LoadingSceneName)
+		{
+			new GameObject("Title").AddComponent<TitleScreen>();
+		}
+		else if (scene.name == TitleScreen.MainSceneName)
+		{
+			new GameObject("SceneManager").AddComponent<SceneManager>();
+		}
 	}
 }

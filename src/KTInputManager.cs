@@ -17,12 +17,36 @@ public class KTInputManager : MonoBehaviour
 
 	public DefuserActions Actions { get; private set; }
 
+	/// <summary>
+	/// Moves through the selectables of the game (not of the manual, which has its own).
+	/// </summary>
+	public SelectableManager SelectableManager { get; private set; }
+
+	protected Selectable rootSelectable;
+
+	/// <summary>
+	/// The selectable whose grid input starts in; clearing it clears the selection.
+	/// </summary>
+	public Selectable RootSelectable
+	{
+		get { return rootSelectable; }
+		set
+		{
+			rootSelectable = value;
+			if(value == null)
+			{
+				SelectableManager.Select(null, false);
+			}
+		}
+	}
+
 	private void Awake()
 	{
 		Instance = this;
 		CurrentDevice = InputDevice.Null;
 		CurrentControlType = ControlType.KeyboardAndMouse;
 		Actions = DefuserActions.CreateWithDefaultBindings();
+		SelectableManager = gameObject.AddComponent<SelectableManager>();
 	}
 
 	private void OnDestroy()
@@ -37,6 +61,62 @@ public class KTInputManager : MonoBehaviour
 	{
 		// Callouts made since the last frame get the actions too.
 		HandOutActions(false);
+		HandleSelectionInput(SelectableManager);
+	}
+
+	/// <summary>
+	/// Drives a selectable manager with the player's actions: the four moves, select, deselect and the rotations.
+	/// </summary>
+	public void HandleSelectionInput(SelectableManager selectableManager)
+	{
+		if(Actions.ChangeSelectionLeft.WasPressed)
+		{
+			selectableManager.Move(-1, 0);
+		}
+		if(Actions.ChangeSelectionRight.WasPressed)
+		{
+			selectableManager.Move(1, 0);
+		}
+		if(Actions.ChangeSelectionUp.WasPressed)
+		{
+			selectableManager.Move(0, -1);
+		}
+		if(Actions.ChangeSelectionDown.WasPressed)
+		{
+			selectableManager.Move(0, 1);
+		}
+		if(Actions.Select.WasPressed)
+		{
+			selectableManager.HandleInteract();
+		}
+		if(Actions.Deselect.WasPressed)
+		{
+			selectableManager.HandleCancel();
+		}
+		selectableManager.HandleRotate(Value(Actions.RotateRight) - Value(Actions.RotateLeft), Value(Actions.RotateUp) - Value(Actions.RotateDown));
+	}
+
+	protected static float Value(InControl.PlayerAction action)
+	{
+		return action.IsPressed ? 1f : 0f;
+	}
+
+	public void SelectRootDefault()
+	{
+		if(rootSelectable != null)
+		{
+			SelectableManager.Select(rootSelectable.GetDefaultChild(), false);
+		}
+	}
+
+	public void Select(Selectable selectable)
+	{
+		SelectableManager.Select(selectable, false);
+	}
+
+	public Selectable GetCurrentSelectable()
+	{
+		return SelectableManager.GetCurrentSelectable();
 	}
 
 	public void SetControlType(ControlType controlType, bool force)
