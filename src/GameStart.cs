@@ -24,6 +24,12 @@ public class GameStart : MonoBehaviour
 		}
 		DontDestroyOnLoad(gameObject);
 		gameObject.AddComponent<PCPlatformUtil>();
+		SceneManager sceneManager = gameObject.AddComponent<SceneManager>();
+		if (AbstractPlatformUtil.Instance.IsVRMode())
+		{
+			sceneManager.PlayerController = VRRigLayout.Build(UnityEngine.VR.VRSettings.loadedDeviceName);
+			DontDestroyOnLoad(sceneManager.PlayerController);
+		}
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
 	}
 }

@@ -170,8 +170,8 @@ public class KTSteamVRController : MonoBehaviour {
 			case KMHoldable.AxisEnum.X:
 			return device.GetAxis( Valve.VR.EVRButtonId.k_EButton_Axis0 ).x;
 			case KMHoldable.AxisEnum.Y:
-			// Y reads Axis1.y while X reads Axis0.x; the trigger value comes from Axis1.x.
-			return device.GetAxis( Valve.VR.EVRButtonId.k_EButton_Axis1 ).y;
+			// The touchpad is Axis0 for both X and Y; the trigger value comes from Axis1.x.
+			return device.GetAxis( Valve.VR.EVRButtonId.k_EButton_Axis0 ).y;
 			case KMHoldable.AxisEnum.XY_Grip:
 			// The Vive grip is digital, so it is reported as exactly 0 or 1.
 			return steamController.gripped ? 1f : 0f;

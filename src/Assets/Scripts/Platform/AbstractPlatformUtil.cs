@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.VR;
 using UnityEngine;
 
 namespace Assets.Scripts.Platform
@@ -16,6 +17,11 @@ namespace Assets.Scripts.Platform
 		/// Raised with the new width, height and full-screen flag.
 		/// </summary>
 		public Action<int, int, bool> OnResolutionChange;
+
+		/// <summary>
+		/// The VR device in use, or null.
+		/// </summary>
+		public AbstractVRDevice VRDevice { get; protected set; }
 
 		protected virtual void Awake()
 		{

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The overlay drawn on the desktop mirror of the headset view; nothing is drawn here.
+public class MirroredDisplayOverlay : MonoBehaviour
+{
+}
