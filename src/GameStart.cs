@@ -24,6 +24,8 @@ public class GameStart : MonoBehaviour
 		}
 		DontDestroyOnLoad(gameObject);
 		gameObject.AddComponent<PCPlatformUtil>();
+		gameObject.AddComponent<KTInputManager>();
+		gameObject.AddComponent<ButtonCalloutManager>();
 		SceneManager sceneManager = gameObject.AddComponent<SceneManager>();
 		if (AbstractPlatformUtil.Instance.IsVRMode())
 		{
