@@ -40,6 +40,10 @@ public class SceneManager : MonoBehaviour
 		SetupState = new SetupState();
 		GameplayState = new GameplayState();
 		ModManagerState = new ModManagerState();
+		if (Assets.Scripts.Platform.AbstractPlatformUtil.Instance.IsVRMode())
+		{
+			PlayerController = VRRigLayout.Build(UnityEngine.VR.VRSettings.loadedDeviceName);
+		}
 	}
 
 	private void Start()
