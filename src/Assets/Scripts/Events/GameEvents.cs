@@ -1,0 +1,9 @@
+using System;
+
+namespace Events
+{
+	public class GameEvents
+	{
+		public static Action<bool> OnModsEnabled;
+	}
+}

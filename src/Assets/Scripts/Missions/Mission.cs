@@ -1,0 +1,6 @@
+namespace Assets.Scripts.Missions
+{
+	public class Mission
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Mods
+{
+	public class SteamWorkshopInfo
+	{
+		public ulong PublishedFileID;
+	}
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Settings
+{
+	public class ModSettings
+	{
+		public string[] DisabledModPaths = new string[0];
+	}
+}

@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Settings
+{
+	public class PlayerSettings
+	{
+		public bool UseModsAlways;
+	}
+}

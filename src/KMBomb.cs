@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class KMBomb : MonoBehaviour
+{
+	public List<KMBombFace> Faces = new List<KMBombFace>();
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class KMBombModule : MonoBehaviour
+{
+	public string ModuleType;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class KMHoldableSpawnPoint : MonoBehaviour
+{
+	public int SelectableIndexX;
+	public int SelectableIndexY;
+}

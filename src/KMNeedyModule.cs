@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class KMNeedyModule : MonoBehaviour
+{
+	public string ModuleType;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class KMSoundOverride : MonoBehaviour
+{
+	public enum SoundEffect
+	{
+		Strike,
+		BombExplode
+	}
+}
