@@ -1,4 +1,7 @@
+using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
+using Assets.Scripts.Services.Steam;
+using Assets.Scripts.Settings;
 using log4net.Config;
 using log4net.Repository;
 using UnityEngine;
@@ -24,6 +27,26 @@ public class GameStart : MonoBehaviour
 		}
 		DontDestroyOnLoad(gameObject);
 		gameObject.AddComponent<PCPlatformUtil>();
+		new PlayerSettingsManager();
+		new ModSettingsManager();
+		gameObject.AddComponent<ServicesSteam>();
+		new GameObject("SteamManager").AddComponent<SteamManager>();
+		gameObject.AddComponent<SteamWorkshopRequestManager>();
+		CreateModManager();
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
+	}
+
+	/// <summary>
+	/// The mod manager, with the setup room's four holdables as its default prefabs (plain layouts for now).
+	/// </summary>
+	private void CreateModManager()
+	{
+		GameObject go = new GameObject("ModManager");
+		ModDefaultPrefabs prefabs = go.AddComponent<ModDefaultPrefabs>();
+		prefabs.FreeplayDevicePrefab = Layout.Prefab("FreeplayDevice");
+		prefabs.BombBinderPrefab = Layout.Prefab("BombBinder");
+		prefabs.DossierPrefab = Layout.Prefab("Dossier");
+		prefabs.ModManagerHoldablePrefab = Layout.Prefab("ModManagerHoldable");
+		go.AddComponent<ModManager>().ModDefaultPrefabs = prefabs;
 	}
 }
