@@ -33,6 +33,14 @@ public class GameStart : MonoBehaviour
 		new GameObject("SteamManager").AddComponent<SteamManager>();
 		gameObject.AddComponent<SteamWorkshopRequestManager>();
 		CreateModManager();
+		gameObject.AddComponent<KTInputManager>();
+		gameObject.AddComponent<ButtonCalloutManager>();
+		SceneManager sceneManager = gameObject.AddComponent<SceneManager>();
+		if (AbstractPlatformUtil.Instance.IsVRMode())
+		{
+			sceneManager.PlayerController = VRRigLayout.Build(UnityEngine.VR.VRSettings.loadedDeviceName);
+			DontDestroyOnLoad(sceneManager.PlayerController);
+		}
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
 	}
 
