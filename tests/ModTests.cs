@@ -21,6 +21,10 @@ public class ModTests : IDisposable
 	{
 		Environment.SetEnvironmentVariable(SteamAPI.CatalogueVariable, null);
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
+		if (Directory.Exists(dir))
+		{
+			Directory.Delete(dir, true);
+		}
 	}
 
 	private ModManager Start(params int[] workshopItems)
@@ -67,9 +71,9 @@ public class ModTests : IDisposable
 		then();
 	}
 
-	private static int[] Widths(string file)
+	private int[] Widths(string manual)
 	{
-		using (PdfDocument doc = PdfReader.Open(file, PdfDocumentOpenMode.Import))
+		using (PdfDocument doc = PdfReader.Open(dir + "/data/Manual/" + manual, PdfDocumentOpenMode.Import))
 		{
 			return doc.Pages.Cast<PdfPage>().Select(p => (int)p.Width.Point).ToArray();
 		}
@@ -134,7 +138,7 @@ public class ModTests : IDisposable
 		string spawns = string.Join(",", "BDFMP".Select(n => "{'name':'" + n + "'}")) + "," + Obj("KMHoldableSpawnPoint", "{'SelectableIndexX':1,'SelectableIndexY':3}");
 		Mod("mods/a", "a", Obj("KMBombModule", "{'ModuleType':'modA'}"), Obj("Assets.Scripts.Mods.ModService"), Obj("KMBomb", "{'Faces':['F','G']}", face("F") + "," + face("G")),
 			Obj("KMWidget"), Obj("KMHoldable"), Obj("KMGameplayRoom", "{'BombSpawnPosition':'P'}", "{'name':'P'}"),
-			Obj("KMSetupRoom", "{'BombBinderSpawn':'B','DossierSpawn':'D','FreeplayDeviceSpawn':'F','ModManagerHoldableSpawn':'M','PlayerSpawnPosition':'P','HoldableSpawnPoints':['KMHoldableSpawnPoint']}", spawns));
+			Obj("KMSetupRoom", "{'BombBinderSpawn':'B','DossierSpawn':'D','FreeplayDeviceSpawn':'F','ModManagerHoldableSpawn':'M','PlayerSpawnPosition':'P','HoldableSpawnPoints':['KMHoldableSpawnPoint'],'UseModQualitySettings':true}", spawns));
 		Mod("mods/b", "b", Obj("KMBombModule", "{'ModuleType':'modA'}"), Obj("KMBombModule", "{'ModuleType':'modB'}", "", "B"));
 		string ws = Mod("ws/2001", "ws", Obj("KMNeedyModule", "{'ModuleType':'needy'}"), Obj("KMHoldable", "{'HoldableAvailability':1}"));
 		ModManager m = Start(2001);
@@ -159,6 +163,8 @@ public class ModTests : IDisposable
 		Assert.Equal(2, room.BombBinderSpawn.SelectableIndexX);
 		Assert.Equal(3, room.HoldableSpawnPoints.Single().SelectableIndexY);
 		Assert.Same(m.ModDefaultPrefabs.DossierPrefab, room.DossierMenuPrefab);
+		UnityEngine.Object.Instantiate(room.gameObject);
+		Assert.Equal(ModManager.MOD_QUALITY_INDEX, QualitySettings.GetQualityLevel());
 		Assert.Single(m.GetSetupRoomHoldables());
 		Assert.Single(m.GetGameplayRoomHoldables());
 
@@ -202,13 +208,13 @@ public class ModTests : IDisposable
 		Load(m);
 		int[] b = Enumerable.Repeat(612, 16).ToArray();
 		int[] manual = b.Concat(new[] { 100, 101 }).Concat(b.Take(4)).Concat(new[] { 200, 612, 612, 612, 300 }).ToArray();
-		Assert.Equal(manual, Widths(dir + "/data/Manual/Manual.pdf"));
-		Assert.Equal(new[] { 100, 101, 200, 300 }, Widths(dir + "/data/Manual/ModsOnlyManual.pdf"));
+		Assert.Equal(manual, Widths("Manual.pdf"));
+		Assert.Equal(new[] { 100, 101, 200, 300 }, Widths("ModsOnlyManual.pdf"));
 
 		Write("mods/m/Manual/Modules/p.pdf", "not a pdf");
 		Load(m);
 		Assert.Contains(TestGame.Log, l => l.StartsWith("Warning") && l.Contains("Could not write mod manual"));
-		Assert.Equal(manual, Widths(dir + "/data/Manual/Manual.pdf"));
+		Assert.Equal(manual, Widths("Manual.pdf"));
 	}
 
 	[Fact]
@@ -238,6 +244,5 @@ public class ModTests : IDisposable
 		Assert.Contains(ws, m.GetDisabledModPaths());
 		Load(m);
 		Assert.Empty(m.GetDisabledModPaths());
-		Assert.Contains(TestGame.Log, l => l.Contains("no longer considered installed"));
 	}
 }

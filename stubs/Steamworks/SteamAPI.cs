@@ -79,22 +79,17 @@ namespace Steamworks
 		}
 	}
 
+	// Hands the answer of a call to its delegate at a later SteamAPI.RunCallbacks.
 	public sealed class CallResult<T>
 	{
 		public delegate void APIDispatchDelegate(T param, bool bIOFailure);
 
 		APIDispatchDelegate func;
 		SteamAPICall_t call;
-		bool active;
 
 		public CallResult(APIDispatchDelegate func = null)
 		{
 			this.func = func;
-		}
-
-		public static CallResult<T> Create(APIDispatchDelegate func = null)
-		{
-			return new CallResult<T>(func);
 		}
 
 		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
@@ -105,22 +100,12 @@ namespace Steamworks
 				this.func = func;
 			}
 			call = hAPICall;
-			active = true;
-			SteamAPI.Listen(call, r => { active = false; if (this.func != null) this.func((T)r, false); });
-		}
-
-		public bool IsActive()
-		{
-			return active;
+			SteamAPI.Listen(call, r => this.func((T)r, false));
 		}
 
 		public void Cancel()
 		{
-			if (active)
-			{
-				SteamAPI.Forget(call);
-				active = false;
-			}
+			SteamAPI.Forget(call);
 		}
 	}
 
@@ -150,6 +135,7 @@ namespace Steamworks
 		}
 	}
 
+#pragma warning disable CS0649 // fields set from the catalogue file
 	internal class Catalogue
 	{
 		public const ulong UserID = 76561197960265729;

@@ -14,8 +14,6 @@ namespace Steamworks
 
 	public enum EUserUGCListSortOrder { k_EUserUGCListSortOrder_LastUpdatedDesc = 3, k_EUserUGCListSortOrder_SubscriptionDateDesc = 4, k_EUserUGCListSortOrder_VoteScoreDesc = 5 }
 
-	public enum EWorkshopFileType { k_EWorkshopFileTypeCommunity = 0, k_EWorkshopFileTypeCollection = 2 }
-
 	public struct PublishedFileId_t
 	{
 		public ulong m_PublishedFileId;
@@ -60,18 +58,9 @@ namespace Steamworks
 	{
 		public PublishedFileId_t m_nPublishedFileId;
 		public EResult m_eResult;
-		public EWorkshopFileType m_eFileType;
 		public string m_rgchTitle;
 		public string m_rgchDescription;
 		public ulong m_ulSteamIDOwner;
-		public uint m_rtimeCreated;
-		public uint m_rtimeUpdated;
-		public uint m_rtimeAddedToUserList;
-		public uint m_unVotesUp;
-		public uint m_unVotesDown;
-		public float m_flScore;
-		// Comma-separated.
-		public string m_rgchTags;
 		public int m_nFileSize;
 		public uint m_unNumChildren;
 	}

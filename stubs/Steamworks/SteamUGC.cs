@@ -181,17 +181,9 @@ namespace Steamworks
 			{
 				m_nPublishedFileId = new PublishedFileId_t(item.Id),
 				m_eResult = item.Title == null ? EResult.k_EResultFileNotFound : EResult.k_EResultOK,
-				m_eFileType = item.Collection ? EWorkshopFileType.k_EWorkshopFileTypeCollection : EWorkshopFileType.k_EWorkshopFileTypeCommunity,
 				m_rgchTitle = item.Title,
 				m_rgchDescription = item.Description,
 				m_ulSteamIDOwner = SteamAPI.Catalogue.OwnerOf(item),
-				m_rtimeCreated = item.Created,
-				m_rtimeUpdated = item.Updated,
-				m_rtimeAddedToUserList = item.Added,
-				m_unVotesUp = item.VotesUp,
-				m_unVotesDown = item.VotesDown,
-				m_flScore = item.Score,
-				m_rgchTags = string.Join(",", item.Tags),
 				m_nFileSize = item.Size,
 				m_unNumChildren = queries[handle.m_UGCQueryHandle].ReturnChildren ? (uint)item.Children.Count : 0
 			};
