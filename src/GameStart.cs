@@ -1,4 +1,7 @@
+using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
+using Assets.Scripts.Services.Steam;
+using Assets.Scripts.Settings;
 using log4net.Config;
 using log4net.Repository;
 using UnityEngine;
@@ -26,6 +29,12 @@ public class GameStart : MonoBehaviour
 		}
 		DontDestroyOnLoad(gameObject);
 		gameObject.AddComponent<PCPlatformUtil>();
+		new PlayerSettingsManager();
+		new ModSettingsManager();
+		gameObject.AddComponent<ServicesSteam>();
+		new GameObject("SteamManager").AddComponent<SteamManager>();
+		gameObject.AddComponent<SteamWorkshopRequestManager>();
+		CreateModManager();
 		gameObject.AddComponent<KTInputManager>();
 		gameObject.AddComponent<ButtonCalloutManager>();
 		gameObject.AddComponent<LoadingOverlay>();
@@ -53,5 +62,19 @@ public class GameStart : MonoBehaviour
 		{
 			new GameObject("SceneManager").AddComponent<SceneManager>();
 		}
+	}
+
+	/// <summary>
+	/// The mod manager, with the setup room's four holdables as its default prefabs (plain layouts for now).
+	/// </summary>
+	private void CreateModManager()
+	{
+		GameObject go = new GameObject("ModManager");
+		ModDefaultPrefabs prefabs = go.AddComponent<ModDefaultPrefabs>();
+		prefabs.FreeplayDevicePrefab = SetupRoomLayout.Holdable("FreeplayDevice");
+		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
+		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
+		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");
+		go.AddComponent<ModManager>().ModDefaultPrefabs = prefabs;
 	}
 }

@@ -24,4 +24,15 @@ public static class SetupRoomLayout
 		room.ModManagerHoldablePrefab = prefabs.ModManagerHoldablePrefab;
 		return room;
 	}
+
+	/// <summary>
+	/// A holdable of the room, picked up by selecting it.
+	/// </summary>
+	public static GameObject Holdable(string name)
+	{
+		GameObject go = Layout.Prefab(name);
+		go.AddComponent<FloatingHoldable>();
+		go.AddComponent<Selectable>();
+		return go;
+	}
 }
