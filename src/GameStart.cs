@@ -1,5 +1,6 @@
 using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
+using Assets.Scripts.Services;
 using Assets.Scripts.Services.Steam;
 using Assets.Scripts.Settings;
 using log4net.Config;
@@ -31,14 +32,23 @@ public class GameStart : MonoBehaviour
 		gameObject.AddComponent<PCPlatformUtil>();
 		new PlayerSettingsManager();
 		new ModSettingsManager();
-		gameObject.AddComponent<ServicesSteam>();
 		new GameObject("SteamManager").AddComponent<SteamManager>();
+		if (SteamManager.Initialized)
+		{
+			gameObject.AddComponent<ServicesSteam>();
+		}
+		else
+		{
+			gameObject.AddComponent<ServicesLocal>();
+		}
 		gameObject.AddComponent<SteamWorkshopRequestManager>();
 		CreateModManager();
 		gameObject.AddComponent<KTInputManager>();
 		gameObject.AddComponent<ButtonCalloutManager>();
 		gameObject.AddComponent<LoadingOverlay>();
-		new GameObject("MenuManager").AddComponent<MenuManager>().transform.parent = transform;
+		MenuManager menuManager = new GameObject("MenuManager").AddComponent<MenuManager>();
+		menuManager.transform.parent = transform;
+		ModScreenLayouts.Register(menuManager.ScreenPrefabs);
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
 	}
@@ -75,6 +85,7 @@ public class GameStart : MonoBehaviour
 		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
 		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
 		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");
+		prefabs.ModManagerHoldablePrefab.AddComponent<ModManagerHoldable>();
 		go.AddComponent<ModManager>().ModDefaultPrefabs = prefabs;
 	}
 }

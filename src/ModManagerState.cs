@@ -3,12 +3,24 @@
 /// </summary>
 public class ModManagerState : SceneState
 {
+	/// <summary>
+	/// Opens the first screen: the warning, skipped when mods are already enabled.
+	/// </summary>
 	public override void EnterState()
 	{
+		Assets.Scripts.Mods.Screens.ModManagerScreenManager.Instance.OpenInitialScreen(ModManager.Instance.AreModsEnabled());
 	}
 
+	/// <summary>
+	/// Takes every screen away.
+	/// </summary>
 	public override void ExitState()
 	{
+		KTInputManager.Instance.RootSelectable = null;
+		while (MenuManager.Instance.CurrentScreen != null)
+		{
+			MenuManager.Instance.CurrentScreen.LeaveScreen(null, true);
+		}
 	}
 
 	/// <summary>
