@@ -75,6 +75,42 @@ public static class ModScreenLayouts
 		popup.ListLayoutParent = Layout.Child(popup.gameObject, "List");
 		popup.BackButton = Button(popup, "Back");
 		Grid(popup, 1, popup.BackButton);
+
+		SteamWorkshopCategorySelectScreen category = Screen<SteamWorkshopCategorySelectScreen>(prefabs, MenuManager.ScreenType.SteamWorkshopCategorySelect);
+		category.ItemsButton = Button(category, "Items");
+		category.CollectionsButton = Button(category, "Collections");
+		category.BackButton = Button(category, "Back");
+		Grid(category, 1, category.ItemsButton, category.CollectionsButton, category.BackButton);
+
+		WorkshopBrowserEntry workshopEntry = Layout.Prefab("WorkshopBrowserEntry").AddComponent<WorkshopBrowserEntry>();
+		workshopEntry.gameObject.AddComponent<Selectable>();
+		workshopEntry.Title = Text(workshopEntry, "Title");
+		workshopEntry.Author = Text(workshopEntry, "Author");
+		workshopEntry.Vote = Text(workshopEntry, "Vote");
+		workshopEntry.PreviewImage = Layout.Child<RawImage>(workshopEntry.gameObject, "Preview");
+		SteamWorkshopBrowserTagButton tag = Layout.Prefab("TagButton").AddComponent<SteamWorkshopBrowserTagButton>();
+		tag.gameObject.AddComponent<Selectable>();
+		tag.gameObject.AddComponent<Image>();
+		tag.Label = Text(tag, "Label");
+		SteamWorkshopBrowserScreen browser = Screen<SteamWorkshopBrowserScreen>(prefabs, MenuManager.ScreenType.SteamWorkshopBrowser);
+		browser.WorkshopBrowserEntryPrefab = workshopEntry;
+		browser.TagButtonPrefab = tag;
+		browser.ScreenTitle = Text(browser, "Title");
+		browser.PageDisplay = Text(browser, "Page");
+		browser.Status = Text(browser, "Status");
+		browser.TagButtonsLayoutParent = Layout.Child(browser.gameObject, "Tags");
+		browser.ResultsListLayoutParent = Layout.Child(browser.gameObject, "Results");
+		browser.SortByDateButton = Button(browser, "SortByDate");
+		browser.SortByVoteButton = Button(browser, "SortByVote");
+		browser.NextButton = Button(browser, "Next");
+		browser.PrevButton = Button(browser, "Prev");
+		browser.BackButton = Button(browser, "Back");
+		foreach (Selectable button in new[] { browser.SortByDateButton, browser.SortByVoteButton, browser.NextButton, browser.PrevButton, browser.BackButton })
+		{
+			button.gameObject.AddComponent<Image>();
+		}
+		browser.SelectedButtonMaterial = new Material("Selected");
+		browser.DefaultButtonMaterial = new Material("Default");
 	}
 
 	public static T Screen<T>(Dictionary<MenuManager.ScreenType, MenuScreen> prefabs, MenuManager.ScreenType type) where T : MenuScreen

@@ -62,7 +62,7 @@ public class ModScreenTests : IDisposable
 		for (int i = 0; i < 30 && Current() != target; i++)
 		{
 			Selectable c = Current();
-			TestGame.Press(a => c.y != target.y ? (c.y < target.y ? a.ChangeSelectionDown : a.ChangeSelectionUp) : (c.x < target.x ? a.ChangeSelectionRight : a.ChangeSelectionLeft));
+			TestGame.Press(a => c.x != target.x ? (c.x < target.x ? a.ChangeSelectionRight : a.ChangeSelectionLeft) : (c.y < target.y ? a.ChangeSelectionDown : a.ChangeSelectionUp));
 		}
 		Assert.Same(target, Current());
 		TestGame.Press(a => a.Select);
