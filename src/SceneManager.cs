@@ -27,6 +27,7 @@ public class SceneManager : MonoBehaviour
 
 	public SetupState SetupState { get; protected set; }
 	public GameplayState GameplayState { get; protected set; }
+	public PostGameState PostGameState { get; protected set; }
 	public ModManagerState ModManagerState { get; protected set; }
 
 	protected SceneState currentSceneState;
@@ -39,6 +40,7 @@ public class SceneManager : MonoBehaviour
 		CurrentState = State.Transitioning;
 		SetupState = new SetupState();
 		GameplayState = new GameplayState();
+		PostGameState = new PostGameState();
 		ModManagerState = new ModManagerState();
 	}
 
@@ -50,6 +52,17 @@ public class SceneManager : MonoBehaviour
 	public void EnterSetupState()
 	{
 		EnterState(State.Setup, SetupState);
+	}
+
+	public void EnterGameplayState(Assets.Scripts.Missions.Mission mission)
+	{
+		GameplayState.Mission = mission;
+		EnterState(State.Gameplay, GameplayState);
+	}
+
+	public void EnterPostGameState()
+	{
+		EnterState(State.PostGame, PostGameState);
 	}
 
 	public void EnterModManagerState()

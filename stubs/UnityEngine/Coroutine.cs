@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,6 +20,9 @@ namespace UnityEngine
 		private float yieldTime;
 		private float yieldRealtime;
 		internal bool Done;
+		// Stopped (by StopCoroutine or its owner's end) rather than finished: as in the engine, a coroutine waiting
+		// on it never goes on.
+		internal bool Stopped;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -29,7 +33,7 @@ namespace UnityEngine
 
 		internal void Stop()
 		{
-			Done = true;
+			Done = Stopped = true;
 		}
 
 		/// <summary>True when what the coroutine last yielded lets it go on in this phase of the frame.</summary>
@@ -37,7 +41,7 @@ namespace UnityEngine
 		{
 			if (Owner.destroyed || !Owner.gameObject.activeInHierarchy)
 			{
-				Done = true;
+				Done = Stopped = true;
 				return false;
 			}
 			if (waitingOn is WaitForEndOfFrame)
@@ -66,7 +70,7 @@ namespace UnityEngine
 			Coroutine other = waitingOn as Coroutine;
 			if (other != null)
 			{
-				return other.Done;
+				return other.Done && !other.Stopped;
 			}
 			AsyncOperation operation = waitingOn as AsyncOperation;
 			if (operation != null)
@@ -114,6 +118,14 @@ namespace UnityEngine
 				return;
 			}
 			Done = true;
+			// As in the engine, a coroutine waiting on this one goes on at once.
+			foreach (Coroutine waiter in Player.Coroutines.Where(c => c.waitingOn == this && !c.Done).ToList())
+			{
+				if (!waiter.Owner.destroyed && waiter.Owner.gameObject.activeInHierarchy)
+				{
+					waiter.Advance();
+				}
+			}
 		}
 	}
 

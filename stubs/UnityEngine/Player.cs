@@ -47,6 +47,7 @@ namespace UnityEngine
 			Send(behaviours, "LateUpdate");
 			Send(behaviours, "OnGUI");
 			StepCoroutines(true);
+			Profiling.Profiler.WriteFrame();
 
 			foreach (KeyValuePair<Object, float> pair in destroyQueue.Where(p => p.Value <= Time.time).ToList())
 			{
@@ -107,6 +108,7 @@ namespace UnityEngine
 			Screen.SetResolution(1920, 1080, true);
 			QualitySettings.Reset();
 			VR.VRSettings.enabled = false;
+			Profiling.Profiler.enabled = false;
 			VR.VRSettings.loadedDeviceName = string.Empty;
 			Random.InitState(Environment.TickCount);
 		}

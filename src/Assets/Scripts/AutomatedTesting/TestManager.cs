@@ -244,7 +244,7 @@ namespace Assets.Scripts.AutomatedTesting
 			logger.DebugFormat("Running TestFixture: {0}", fixtureType.Name);
 			// This fixture instance is used only to list cases and is never destroyed; each case
 			// runs on its own new instance.
-			testCases.Clear();
+			this.testCases.Clear();
 
 			// Instantiate TestFixture object
 			GameObject testFixtureGameObject = new GameObject(fixtureType.FullName);

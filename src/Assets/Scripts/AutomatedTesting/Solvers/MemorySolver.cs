@@ -1,0 +1,9 @@
+namespace Assets.Scripts.AutomatedTesting.Solvers
+{
+	public class MemorySolver : AbstractSolver
+	{
+		public MemorySolver(DefuseBot bot) : base(bot)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.AutomatedTesting.Solvers
+{
+	public class MorseCodeSolver : AbstractSolver
+	{
+		public MorseCodeSolver(DefuseBot bot) : base(bot)
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.AutomatedTesting.Solvers
+{
+	public class NeedyDischargeSolver : AbstractSolver
+	{
+		public NeedyDischargeSolver(DefuseBot bot) : base(bot)
+		{
+		}
+	}
+}

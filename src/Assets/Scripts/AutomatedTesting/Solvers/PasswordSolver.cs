@@ -1,0 +1,9 @@
+namespace Assets.Scripts.AutomatedTesting.Solvers
+{
+	public class PasswordSolver : AbstractSolver
+	{
+		public PasswordSolver(DefuseBot bot) : base(bot)
+		{
+		}
+	}
+}

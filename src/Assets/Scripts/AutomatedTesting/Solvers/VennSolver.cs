@@ -1,0 +1,9 @@
+namespace Assets.Scripts.AutomatedTesting.Solvers
+{
+	public class VennSolver : AbstractSolver
+	{
+		public VennSolver(DefuseBot bot) : base(bot)
+		{
+		}
+	}
+}

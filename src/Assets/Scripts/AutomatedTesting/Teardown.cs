@@ -1,0 +1,12 @@
+using System;
+
+namespace Assets.Scripts.AutomatedTesting
+{
+	/// <summary>
+	/// Marks a test fixture's method run after each of its test cases.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public class Teardown : Attribute
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Missions
+{
+	/// <summary>
+	/// The missions and their table of contents.
+	/// </summary>
+	public class MissionDatabase
+	{
+		public TableOfContentsMetaData TableOfContents;
+	}
+}

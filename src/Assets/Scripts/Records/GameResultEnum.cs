@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Records
+{
+	public enum GameResultEnum
+	{
+		Defused,
+		Exploded
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The keypad screen where the code is entered. Declared here.
+/// </summary>
+public class VerificationScreen : MonoBehaviour
+{
+}

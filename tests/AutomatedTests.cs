@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Assets.Scripts.Records;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class AutomatedTests
+{
+	/// <summary>Starts the game with -automatedtests for the fixture, runs frames until the bomb is in play.</summary>
+	private static Bomb StartUntilBomb(string fixture)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "autotests-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
+		TestGame.Start("-automatedtests", fixture);
+		Assert.True(Player.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay, 3000));
+		return SceneManager.Instance.GameplayState.Bomb;
+	}
+
+	/// <summary>Runs until the game quits, then reads the one test case of test_report.xml.</summary>
+	private static XElement ReportedCase()
+	{
+		Assert.True(Player.RunUntilQuit(6000));
+		XElement suite = XElement.Load(Path.Combine(Application.persistentDataPath, "test_report.xml"));
+		return Assert.Single(suite.Elements("testcase"));
+	}
+
+	[Fact]
+	public void ProfilerFixtureSetsTheFreeplayDeviceAndTheBotDefusesTheBomb()
+	{
+		Bomb bomb = StartUntilBomb("ProfilerTestFixture");
+		Assert.Equal(4, bomb.Seed);
+		Assert.Equal(11, bomb.BombComponents.Count);
+		Assert.All(bomb.BombComponents, c => Assert.True(c.IsSolvable));
+		Assert.Equal(300f, bomb.TimeRemaining, 0.5f);
+		Assert.Equal(2, bomb.BombComponents.Select(c => c.GetComponentInParent<BombFace>()).Distinct().Count());
+		XElement testCase = ReportedCase();
+		Assert.Equal("TestPassFreeplay", (string)testCase.Attribute("name"));
+		Assert.Empty(testCase.Elements("failure").Concat(testCase.Elements("error")));
+		Assert.Equal(GameResultEnum.Defused, RecordManager.Instance.GetCurrentRecord().Result);
+		Assert.All(RecordManager.Instance.GetCurrentRecord().Strikes, s => Assert.Null(s));
+	}
+
+	[Fact]
+	public void SolveMissionsFreeplayCaseWithDefaultSettingsServesTheNeedyModuleAndPasses()
+	{
+		Bomb bomb = StartUntilBomb("SolveMissionsTestFixture");
+		Assert.Equal(1, bomb.Seed);
+		NeedyComponent needy = Assert.Single(bomb.BombComponents.OfType<NeedyComponent>());
+		Assert.True(Player.RunUntil(() => needy.IsAwake, 3000));
+		Assert.True(Player.RunUntil(() => !needy.IsAwake, 300));
+		XElement testCase = ReportedCase();
+		Assert.Equal("TestPassFreeplay", (string)testCase.Attribute("name"));
+		Assert.Empty(testCase.Elements("failure").Concat(testCase.Elements("error")));
+		Assert.All(RecordManager.Instance.GetCurrentRecord().Strikes, s => Assert.Null(s));
+	}
+
+	[Fact]
+	public void ADetonatedRoundFailsTheFixturesRoundResultCheck()
+	{
+		Bomb bomb = StartUntilBomb("ProfilerTestFixture");
+		ModulePuzzle puzzle = bomb.BombComponents[0].GetComponent<ModulePuzzle>();
+		Selectable wrong = puzzle.Buttons.First(b => b != puzzle.RightButton);
+		wrong.HandleInteract();
+		wrong.HandleInteract();
+		Assert.False(bomb.HasDetonated);
+		wrong.HandleInteract();
+		Assert.True(bomb.HasDetonated);
+		XElement testCase = ReportedCase();
+		Assert.Contains("check failed", (string)testCase.Element("failure").Attribute("message"));
+		Assert.Contains("Error: RoundResult check failed. Expected: Defused Actual: Exploded", TestGame.Log);
+		Assert.Equal(GameResultEnum.Exploded, RecordManager.Instance.GetCurrentRecord().Result);
+		Assert.Equal(3, RecordManager.Instance.GetCurrentRecord().Strikes.Count(s => s != null));
+	}
+}
