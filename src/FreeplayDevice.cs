@@ -49,7 +49,7 @@ public class FreeplayDevice : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gives a holdable's layout the device and its controls, each a Selectable in the holdable's grid (rows of two).
+	/// Gives the holdable's layout the device and its controls, each a Selectable in the holdable's grid (rows of two).
 	/// </summary>
 	public static void AddLayout(GameObject holdable)
 	{
@@ -61,7 +61,7 @@ public class FreeplayDevice : MonoBehaviour
 			controls[i] = Layout.Child<Selectable>(holdable, names[i]);
 			typeof(FreeplayDevice).GetField(names[i]).SetValue(device, controls[i]);
 		}
-		Selectable selectable = holdable.GetComponent<Selectable>() ?? holdable.AddComponent<Selectable>();
+		Selectable selectable = holdable.GetComponent<Selectable>();
 		selectable.Children = controls;
 		selectable.ChildRowLength = 2;
 		selectable.Init();

@@ -1,4 +1,10 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.AutomatedTesting;
+using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
+using Assets.Scripts.Services.Steam;
+using Assets.Scripts.Settings;
 using log4net.Config;
 using log4net.Repository;
 using UnityEngine;
@@ -26,6 +32,12 @@ public class GameStart : MonoBehaviour
 		}
 		DontDestroyOnLoad(gameObject);
 		gameObject.AddComponent<PCPlatformUtil>();
+		new PlayerSettingsManager();
+		new ModSettingsManager();
+		gameObject.AddComponent<ServicesSteam>();
+		new GameObject("SteamManager").AddComponent<SteamManager>();
+		gameObject.AddComponent<SteamWorkshopRequestManager>();
+		CreateModManager();
 		gameObject.AddComponent<KTInputManager>();
 		gameObject.AddComponent<ButtonCalloutManager>();
 		gameObject.AddComponent<LoadingOverlay>();
@@ -48,10 +60,40 @@ public class GameStart : MonoBehaviour
 		if (scene.name == LoadingSceneName)
 		{
 			new GameObject("Title").AddComponent<TitleScreen>();
+			RunAutomatedTestsIfAsked();
 		}
 		else if (scene.name == TitleScreen.MainSceneName)
 		{
 			new GameObject("SceneManager").AddComponent<SceneManager>();
 		}
+	}
+
+	/// <summary>
+	/// `-automatedtests [Fixture1,Fixture2]` (all fixtures without names) runs the test fixtures, then quits;
+	/// `-captureprofilerdata` logs each test's frames, `-disableheadtracking` keeps the VR camera still.
+	/// </summary>
+	private void RunAutomatedTestsIfAsked()
+	{
+		int i = System.Array.IndexOf(CommandLine, "-automatedtests");
+		if (i >= 0)
+		{
+			bool named = i + 1 < CommandLine.Length && !CommandLine[i + 1].StartsWith("-");
+			TestManager.RunAutomatedTests(named ? CommandLine[i + 1].Split(',').ToList() : new List<string>(), CommandLine.Contains("-captureprofilerdata"), CommandLine.Contains("-disableheadtracking"));
+		}
+	}
+
+	/// <summary>
+	/// The mod manager, with the setup room's four holdables as its default prefabs (plain layouts for now).
+	/// </summary>
+	private void CreateModManager()
+	{
+		GameObject go = new GameObject("ModManager");
+		ModDefaultPrefabs prefabs = go.AddComponent<ModDefaultPrefabs>();
+		prefabs.FreeplayDevicePrefab = SetupRoomLayout.Holdable("FreeplayDevice");
+		FreeplayDevice.AddLayout(prefabs.FreeplayDevicePrefab);
+		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
+		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
+		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");
+		go.AddComponent<ModManager>().ModDefaultPrefabs = prefabs;
 	}
 }

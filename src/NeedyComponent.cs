@@ -6,8 +6,8 @@ using UnityEngine;
 /// </summary>
 public class NeedyComponent : BombComponent
 {
-	public float SleepTime = 20f;
-	public float CountdownTime = 40f;
+	public float SleepTime = 2f;
+	public float CountdownTime = 30f;
 
 	public bool IsAwake { get; protected set; }
 

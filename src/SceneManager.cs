@@ -42,6 +42,10 @@ public class SceneManager : MonoBehaviour
 		GameplayState = new GameplayState();
 		PostGameState = new PostGameState();
 		ModManagerState = new ModManagerState();
+		if (Assets.Scripts.Platform.AbstractPlatformUtil.Instance.IsVRMode())
+		{
+			PlayerController = VRRigLayout.Build(UnityEngine.VR.VRSettings.loadedDeviceName);
+		}
 	}
 
 	private void Start()

@@ -70,7 +70,7 @@ public class AutomatedTests
 		Assert.True(bomb.HasDetonated);
 		XElement testCase = ReportedCase();
 		Assert.Contains("check failed", (string)testCase.Element("failure").Attribute("message"));
-		Assert.Contains("Error: RoundResult check failed. Expected: Defused Actual: Exploded", TestGame.Log);
+		Assert.Contains(TestGame.Log, l => l.StartsWith("Error: ") && l.EndsWith("RoundResult check failed. Expected: Defused Actual: Exploded"));
 		Assert.Equal(GameResultEnum.Exploded, RecordManager.Instance.GetCurrentRecord().Result);
 		Assert.Equal(3, RecordManager.Instance.GetCurrentRecord().Strikes.Count(s => s != null));
 	}

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,7 +17,7 @@ public class FlowTests
 	{
 		TestGame.Start();
 		Assert.Equal("loadingScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-		Assert.Null(SceneManager.Instance);
+		Assert.True(SceneManager.Instance == null);
 		TestGame.ToSetupRoom();
 		Assert.Equal("mainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 		Selectable room = KTInputManager.Instance.RootSelectable;
@@ -54,6 +56,40 @@ public class FlowTests
 		Assert.Null(KTInputManager.Instance.SelectableManager.GetCurrentFloatingHoldable());
 		Assert.False(holdable.GetComponent<FloatingHoldable>().IsHeld);
 		Assert.Same(holdable, Current());
+	}
+
+	[Fact]
+	public void AModsSetupRoomIsUsedWithTheDefaultHoldablesAtItsSpawnPoints()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "flowtests-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir + "/mods/room");
+		File.WriteAllText(dir + "/mods/room/modInfo.json", "{'id':'room','title':'Room'}");
+		File.WriteAllText(dir + "/mods/room/mod.bundle", "{'objects':[{'name':'Room','components':[{'type':'KMSetupRoom','fields':{'BombBinderSpawn':'B'," +
+			"'DossierSpawn':'D','FreeplayDeviceSpawn':'F','ModManagerHoldableSpawn':'M','PlayerSpawnPosition':'F','HoldableSpawnPoints':['X'],'UseModQualitySettings':true}}]," +
+			"'children':[{'name':'B'},{'name':'D'},{'name':'F'},{'name':'M'},{'name':'X','components':[{'type':'KMHoldableSpawnPoint','fields':{'SelectableIndexX':1,'SelectableIndexY':3}}]}]}," +
+			"{'name':'Extra','components':[{'type':'KMHoldable','fields':{}}]}]}");
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir + "/data");
+		ModManager.MOD_PATH = dir + "/mods";
+		TestGame.Start();
+		ModManager.Instance.EnableMods();
+		bool loaded = false;
+		ModManager.Instance.StartCoroutine(Then(ModManager.Instance.CheckAndLoadMods(), () => loaded = true));
+		Player.RunUntil(() => loaded, 600);
+		TestGame.FromTitleToSetupRoom();
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
+		Directory.Delete(dir, true);
+
+		Selectable room = KTInputManager.Instance.RootSelectable;
+		Assert.NotNull(room.GetComponent<ModSetupRoom>());
+		Assert.Equal(ModManager.MOD_QUALITY_INDEX, QualitySettings.GetQualityLevel());
+		Assert.Equal(new[] { "FreeplayDevice", "BombBinder", "ModManagerHoldable", "Dossier" }, room.Children.Skip(10).Take(5).Where(c => c != null).Select(c => c.name.Replace("(Clone)", "")));
+		Assert.Equal("Extra(Clone)", room.GetChild(1, 3).name);
+	}
+
+	private static System.Collections.IEnumerator Then(System.Collections.IEnumerator routine, Action then)
+	{
+		yield return routine;
+		then();
 	}
 
 	private class TestScreen : MenuScreen
