@@ -32,8 +32,11 @@ public class GameplayState : SceneState
 			foreach (ModHoldable holdable in ModManager.Instance.GetGameplayRoomHoldables())
 			{
 				GameObject go = Object.Instantiate(holdable, Room.transform).gameObject;
-				go.AddComponent<FloatingHoldable>();
-				cells.Add(go.AddComponent<Selectable>());
+				if (go.GetComponent<FloatingHoldable>() == null)
+				{
+					go.AddComponent<FloatingHoldable>();
+				}
+				cells.Add(go.GetComponent<Selectable>() ?? go.AddComponent<Selectable>());
 			}
 		}
 		Selectable root = Room.gameObject.AddComponent<Selectable>();
