@@ -18,6 +18,11 @@ public class GameStart : MonoBehaviour
 
 	public const string LoadingSceneName = "loadingScene";
 
+	/// <summary>
+	/// Opens the interactive manual on its own in place of the title.
+	/// </summary>
+	public const string StandaloneManualOption = "-standalonemanual";
+
 	protected static log4net.ILog logger = log4net.LogManager.GetLogger(typeof(GameStart));
 
 	private void Awake()
@@ -49,12 +54,16 @@ public class GameStart : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes each scene's objects: the title in the loading scene, the scene manager in the main scene.
+	/// Makes each scene's objects: the title (or with -standalonemanual the interactive manual) in the loading scene, the scene manager in the main scene.
 	/// </summary>
 	protected void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
 	{
 		LoadingOverlay.Instance.Hide();
-		if (scene.name == LoadingSceneName)
+		if (scene.name == LoadingSceneName && System.Array.IndexOf(CommandLine, StandaloneManualOption) >= 0)
+		{
+			Instantiate(ManualLayout.Manual());
+		}
+		else if (scene.name == LoadingSceneName)
 		{
 			new GameObject("Title").AddComponent<TitleScreen>();
 		}

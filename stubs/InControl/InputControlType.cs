@@ -42,6 +42,7 @@ namespace InControl
 		S,
 		D,
 		Return,
-		Escape
+		Escape,
+		F1
 	}
 }

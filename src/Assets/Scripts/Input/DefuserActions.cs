@@ -19,6 +19,7 @@ namespace Assets.Scripts.Input
 			RotateDown = CreatePlayerAction("RotateDown");
 			Select = CreatePlayerAction("Select");
 			Deselect = CreatePlayerAction("Deselect");
+			Help = CreatePlayerAction("Help");
 		}
 
 		public PlayerAction ChangeSelectionLeft { get; private set; }
@@ -41,8 +42,10 @@ namespace Assets.Scripts.Input
 
 		public PlayerAction Deselect { get; private set; }
 
+		public PlayerAction Help { get; private set; }
+
 		/// <summary>
-		/// A set bound to the gamepad (DPad, right stick, A, B) and the keyboard (arrows, WASD, Return, Escape).
+		/// A set bound to the gamepad (DPad, right stick, A, B, Back) and the keyboard (arrows, WASD, Return, Escape, F1).
 		/// </summary>
 		public static DefuserActions CreateWithDefaultBindings()
 		{
@@ -57,6 +60,7 @@ namespace Assets.Scripts.Input
 			Bind(actions.RotateDown, InputControlType.RightStickDown, Key.S);
 			Bind(actions.Select, InputControlType.Action1, Key.Return);
 			Bind(actions.Deselect, InputControlType.Action2, Key.Escape);
+			Bind(actions.Help, InputControlType.Back, Key.F1);
 			return actions;
 		}
 

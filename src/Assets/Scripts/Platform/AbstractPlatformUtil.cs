@@ -23,10 +23,32 @@ namespace Assets.Scripts.Platform
 		/// </summary>
 		public AbstractVRDevice VRDevice { get; protected set; }
 
+		protected int screenWidth;
+
+		protected int screenHeight;
+
 		protected virtual void Awake()
 		{
 			Instance = this;
 			OriginalQualityLevel = QualitySettings.GetQualityLevel();
+			screenWidth = Screen.width;
+			screenHeight = Screen.height;
+		}
+
+		/// <summary>
+		/// Raises OnResolutionChange when the screen's size has changed since the last frame.
+		/// </summary>
+		protected virtual void Update()
+		{
+			if(Screen.width != screenWidth || Screen.height != screenHeight)
+			{
+				screenWidth = Screen.width;
+				screenHeight = Screen.height;
+				if(OnResolutionChange != null)
+				{
+					OnResolutionChange(screenWidth, screenHeight, Screen.fullScreen);
+				}
+			}
 		}
 
 		public abstract bool IsVRMode();
