@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.AutomatedTesting;
 using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
 using Assets.Scripts.Services.Steam;
@@ -66,10 +69,25 @@ public class GameStart : MonoBehaviour
 		else if (scene.name == LoadingSceneName)
 		{
 			new GameObject("Title").AddComponent<TitleScreen>();
+			RunAutomatedTestsIfAsked();
 		}
 		else if (scene.name == TitleScreen.MainSceneName)
 		{
 			new GameObject("SceneManager").AddComponent<SceneManager>();
+		}
+	}
+
+	/// <summary>
+	/// `-automatedtests [Fixture1,Fixture2]` (all fixtures without names) runs the test fixtures, then quits;
+	/// `-captureprofilerdata` logs each test's frames, `-disableheadtracking` keeps the VR camera still.
+	/// </summary>
+	private void RunAutomatedTestsIfAsked()
+	{
+		int i = System.Array.IndexOf(CommandLine, "-automatedtests");
+		if (i >= 0)
+		{
+			bool named = i + 1 < CommandLine.Length && !CommandLine[i + 1].StartsWith("-");
+			TestManager.RunAutomatedTests(named ? CommandLine[i + 1].Split(',').ToList() : new List<string>(), CommandLine.Contains("-captureprofilerdata"), CommandLine.Contains("-disableheadtracking"));
 		}
 	}
 
@@ -81,6 +99,7 @@ public class GameStart : MonoBehaviour
 		GameObject go = new GameObject("ModManager");
 		ModDefaultPrefabs prefabs = go.AddComponent<ModDefaultPrefabs>();
 		prefabs.FreeplayDevicePrefab = SetupRoomLayout.Holdable("FreeplayDevice");
+		FreeplayDevice.AddLayout(prefabs.FreeplayDevicePrefab);
 		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
 		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
 		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");

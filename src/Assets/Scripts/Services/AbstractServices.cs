@@ -11,6 +11,8 @@ namespace Assets.Scripts.Services
 	{
 		public static AbstractServices Instance { get; protected set; }
 
+		public LeaderboardMediator LeaderboardMediator { get; } = new LeaderboardMediator();
+
 		protected virtual void Awake()
 		{
 			Instance = this;
