@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.AutomatedTesting;
 using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
 using Assets.Scripts.Services;
@@ -18,6 +21,11 @@ public class GameStart : MonoBehaviour
 	public string[] CommandLine = new string[0];
 
 	public const string LoadingSceneName = "loadingScene";
+
+	/// <summary>
+	/// Opens the interactive manual on its own in place of the title.
+	/// </summary>
+	public const string StandaloneManualOption = "-standalonemanual";
 
 	protected static log4net.ILog logger = log4net.LogManager.GetLogger(typeof(GameStart));
 
@@ -59,18 +67,37 @@ public class GameStart : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Makes each scene's objects: the title in the loading scene, the scene manager in the main scene.
+	/// Makes each scene's objects: the title (or with -standalonemanual the interactive manual) in the loading scene, the scene manager in the main scene.
 	/// </summary>
 	protected void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
 	{
 		LoadingOverlay.Instance.Hide();
-		if (scene.name == LoadingSceneName)
+		if (scene.name == LoadingSceneName && System.Array.IndexOf(CommandLine, StandaloneManualOption) >= 0)
+		{
+			Instantiate(ManualLayout.Manual());
+		}
+		else if (scene.name == LoadingSceneName)
 		{
 			new GameObject("Title").AddComponent<TitleScreen>();
+			RunAutomatedTestsIfAsked();
 		}
 		else if (scene.name == TitleScreen.MainSceneName)
 		{
 			new GameObject("SceneManager").AddComponent<SceneManager>();
+		}
+	}
+
+	/// <summary>
+	/// `-automatedtests [Fixture1,Fixture2]` (all fixtures without names) runs the test fixtures, then quits;
+	/// `-captureprofilerdata` logs each test's frames, `-disableheadtracking` keeps the VR camera still.
+	/// </summary>
+	private void RunAutomatedTestsIfAsked()
+	{
+		int i = System.Array.IndexOf(CommandLine, "-automatedtests");
+		if (i >= 0)
+		{
+			bool named = i + 1 < CommandLine.Length && !CommandLine[i + 1].StartsWith("-");
+			TestManager.RunAutomatedTests(named ? CommandLine[i + 1].Split(',').ToList() : new List<string>(), CommandLine.Contains("-captureprofilerdata"), CommandLine.Contains("-disableheadtracking"));
 		}
 	}
 
@@ -82,6 +109,7 @@ public class GameStart : MonoBehaviour
 		GameObject go = new GameObject("ModManager");
 		ModDefaultPrefabs prefabs = go.AddComponent<ModDefaultPrefabs>();
 		prefabs.FreeplayDevicePrefab = SetupRoomLayout.Holdable("FreeplayDevice");
+		FreeplayDevice.AddLayout(prefabs.FreeplayDevicePrefab);
 		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
 		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
 		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The setup room's mod manager: selecting it enters the mod manager.
+/// The setup room's mod manager holdable: selecting it enters the mod manager; opens the folder of the built mod manual.
 /// </summary>
 public class ModManagerHoldable : MonoBehaviour
 {
@@ -16,9 +16,6 @@ public class ModManagerHoldable : MonoBehaviour
 		return false;
 	}
 
-	/// <summary>
-	/// Opens the folder that the mod manual is built in.
-	/// </summary>
 	public static void OpenModManualFolder()
 	{
 		Application.OpenURL("file://" + Application.persistentDataPath + "/Manual");

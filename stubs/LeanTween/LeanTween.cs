@@ -1,64 +1,96 @@
-// Stand-in for the LeanTween tweening library (a working replacement): tweens run on a hidden object, advanced each frame; cancel by GameObject.
+// Stand-in for LeanTween (tweening library), a working replacement: tweens advanced each frame by a hidden updater object, cancelled by GameObject.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class LeanTween : MonoBehaviour
+public class LTDescr
 {
-	class Tween
+	internal GameObject target;
+	internal float time;
+	internal float passed;
+	internal Action<float> update;
+	internal Action onComplete;
+
+	public LTDescr setOnComplete(Action onComplete)
 	{
-		public GameObject Target;
-		public float Time;
-		public float Elapsed;
-		public Action<float> Apply;
+		this.onComplete = onComplete;
+		return this;
+	}
+}
+
+public static class LeanTween
+{
+	private static readonly List<LTDescr> tweens = new List<LTDescr>();
+	private static GameObject updater;
+
+	public static LTDescr value(GameObject gameObject, Action<Color> callOnUpdate, Color from, Color to, float time)
+	{
+		return Add(gameObject, time, t => callOnUpdate(Color.Lerp(from, to, t)));
 	}
 
-	static LeanTween runner;
-	readonly List<Tween> tweens = new List<Tween>();
-
-	public static void value(GameObject gameObject, Action<Color> callOnUpdate, Color from, Color to, float time)
+	public static LTDescr value(GameObject gameObject, Action<float> callOnUpdate, float from, float to, float time)
 	{
-		Add(gameObject, time, t => callOnUpdate(Color.Lerp(from, to, t)));
+		return Add(gameObject, time, t => callOnUpdate(Mathf.Lerp(from, to, t)));
 	}
 
-	public static void moveLocalY(GameObject gameObject, float to, float time)
+	public static LTDescr moveLocalY(GameObject gameObject, float to, float time)
 	{
-		float from = gameObject.transform.localPosition.y;
-		Add(gameObject, time, t => gameObject.transform.localPosition.y = Mathf.Lerp(from, to, t));
+		Transform transform = gameObject.transform;
+		float from = transform.localPosition.y;
+		return Add(gameObject, time, t => transform.localPosition = new Vector3(transform.localPosition.x, Mathf.Lerp(from, to, t), transform.localPosition.z));
 	}
 
 	public static void cancel(GameObject gameObject)
 	{
-		if (runner != null)
-		{
-			runner.tweens.RemoveAll(tween => tween.Target == gameObject);
-		}
+		cancel(gameObject, false);
 	}
 
-	static void Add(GameObject target, float time, Action<float> apply)
+	/// <summary>Stops the object's tweens where they are; with callOnComplete their completion callbacks run.</summary>
+	public static void cancel(GameObject gameObject, bool callOnComplete)
 	{
-		if (runner == null)
+		foreach (LTDescr tween in tweens.FindAll(t => t.target == gameObject))
 		{
-			GameObject go = new GameObject("LeanTween");
-			DontDestroyOnLoad(go);
-			runner = go.AddComponent<LeanTween>();
-		}
-		runner.tweens.Add(new Tween { Target = target, Time = time, Apply = apply });
-	}
-
-	void Update()
-	{
-		foreach (Tween tween in tweens.ToArray())
-		{
-			tween.Elapsed += UnityEngine.Time.deltaTime;
-			float t = tween.Time > 0f ? Mathf.Clamp01(tween.Elapsed / tween.Time) : 1f;
-			if (tween.Target != null)
+			tweens.Remove(tween);
+			if (callOnComplete && tween.onComplete != null)
 			{
-				tween.Apply(t);
+				tween.onComplete();
 			}
-			if (t >= 1f || tween.Target == null)
+		}
+	}
+
+	private static LTDescr Add(GameObject gameObject, float time, Action<float> update)
+	{
+		if (updater == null)
+		{
+			// A fresh engine (or none yet): the old tweens went with their objects.
+			tweens.Clear();
+			updater = new GameObject("~LeanTween");
+			UnityEngine.Object.DontDestroyOnLoad(updater);
+			updater.AddComponent<Updater>();
+		}
+		LTDescr tween = new LTDescr { target = gameObject, time = time, update = update };
+		tweens.Add(tween);
+		return tween;
+	}
+
+	private class Updater : MonoBehaviour
+	{
+		private void Update()
+		{
+			foreach (LTDescr tween in tweens.ToArray())
 			{
-				tweens.Remove(tween);
+				if (tween.target == null)
+				{
+					tweens.Remove(tween);
+					continue;
+				}
+				tween.passed += Time.deltaTime;
+				float t = tween.time > 0f ? Mathf.Clamp01(tween.passed / tween.time) : 1f;
+				tween.update(t);
+				if (t >= 1f && tweens.Remove(tween) && tween.onComplete != null)
+				{
+					tween.onComplete();
+				}
 			}
 		}
 	}

@@ -1,0 +1,4 @@
+// TestManager imports this namespace; none of its classes is used.
+namespace Assets.Scripts.Console
+{
+}
