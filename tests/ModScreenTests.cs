@@ -45,19 +45,19 @@ public class ModScreenTests : IDisposable
 		TestGame.ToSetupRoom();
 	}
 
-	private static Selectable Current()
+	internal static Selectable Current()
 	{
 		return KTInputManager.Instance.GetCurrentSelectable();
 	}
 
-	private static T Screen<T>() where T : MenuScreen
+	internal static T Screen<T>() where T : MenuScreen
 	{
 		Assert.True(Player.RunUntil(() => MenuManager.Instance.CurrentScreen is T, 600));
 		return (T)MenuManager.Instance.CurrentScreen;
 	}
 
 	// Moves through the grid to the selectable with the D-pad, then selects it.
-	private static void Choose(Selectable target)
+	internal static void Choose(Selectable target)
 	{
 		for (int i = 0; i < 30 && Current() != target; i++)
 		{
@@ -68,7 +68,7 @@ public class ModScreenTests : IDisposable
 		TestGame.Press(a => a.Select);
 	}
 
-	private static void EnterModManager()
+	internal static void EnterModManager()
 	{
 		Choose(KTInputManager.Instance.RootSelectable.Children.First(c => c != null && c.GetComponent<ModManagerHoldable>() != null));
 	}

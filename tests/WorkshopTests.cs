@@ -6,51 +6,33 @@ using Steamworks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static ModScreenTests;
 
 [Collection("Engine")]
 public class WorkshopTests : IDisposable
 {
-	private string file = Path.GetTempFileName();
+	private string dir = Directory.CreateTempSubdirectory().FullName;
 	private SteamWorkshopBrowserScreen browser;
 
 	public void Dispose()
 	{
 		Environment.SetEnvironmentVariable(SteamAPI.CatalogueVariable, null);
-		File.Delete(file);
-	}
-
-	private static Selectable Current()
-	{
-		return KTInputManager.Instance.GetCurrentSelectable();
-	}
-
-	private static T Screen<T>() where T : MenuScreen
-	{
-		Assert.True(Player.RunUntil(() => MenuManager.Instance.CurrentScreen is T, 600));
-		return (T)MenuManager.Instance.CurrentScreen;
-	}
-
-	private static void Choose(Selectable target)
-	{
-		for (int i = 0; i < 30 && Current() != target; i++)
-		{
-			Selectable c = Current();
-			TestGame.Press(a => c.x != target.x ? (c.x < target.x ? a.ChangeSelectionRight : a.ChangeSelectionLeft) : (c.y < target.y ? a.ChangeSelectionDown : a.ChangeSelectionUp));
-		}
-		Assert.Same(target, Current());
-		TestGame.Press(a => a.Select);
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", null);
+		Directory.Delete(dir, true);
 	}
 
 	// Items 1-62 (made at time i, i up-votes fewer than 100, even ones modules, odd ones missions, every 20th a
 	// favourite, 62 voted up) and three collections; from the start to the browser's first page.
 	private void ToBrowser(bool collections, string queryResult = "1")
 	{
-		File.WriteAllText(file, "{'queryResult':" + queryResult + ",'items':[" + string.Join(",", Enumerable.Range(1, 62).Select(i => "{'id':" + i + ",'title':'Item " + i.ToString("00") +
+		File.WriteAllText(dir + "/steam.json", "{'queryResult':" + queryResult + ",'items':[" + string.Join(",", Enumerable.Range(1, 62).Select(i => "{'id':" + i + ",'title':'Item " + i.ToString("00") +
 			"','created':" + i + ",'updated':" + i + ",'added':" + i + ",'votesUp':" + (100 - i) + ",'tags':['" + (i % 2 == 0 ? "Regular Module" : "Missions") + "'],'favorited':" + (i % 20 == 0 ? "true" : "false") +
 			",'vote':'" + (i == 62 ? "up" : "") + "'}").Concat(Enumerable.Range(1, 3).Select(i => "{'id':" + (100 + i) + ",'title':'Coll " + i + "','created':" + i + ",'collection':true}"))) + "]}");
-		Environment.SetEnvironmentVariable(SteamAPI.CatalogueVariable, file);
+		Environment.SetEnvironmentVariable(SteamAPI.CatalogueVariable, dir + "/steam.json");
+		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
+		ModManager.MOD_PATH = dir + "/mods";
 		TestGame.ToSetupRoom();
-		Choose(KTInputManager.Instance.RootSelectable.Children.First(c => c != null && c.GetComponent<ModManagerHoldable>() != null));
+		EnterModManager();
 		Choose(Screen<ModWarningScreen>().EnableModsButton);
 		Choose(Screen<ModManagerMainMenuScreen>().SteamWorkshopBrowserButton);
 		SteamWorkshopCategorySelectScreen category = Screen<SteamWorkshopCategorySelectScreen>();
