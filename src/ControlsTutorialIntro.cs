@@ -1,8 +1,10 @@
-using UnityEngine;
-
 /// <summary>
-/// The screen before the controls tutorial. Declared here.
+/// The screen before the controls tutorial: its cell begins it.
 /// </summary>
-public class ControlsTutorialIntro : MonoBehaviour
+public class ControlsTutorialIntro : UnlockScreen
 {
+	protected override void Awake()
+	{
+		OnPress(0, () => MenuManager.Instance.TransitionToScreen(MenuManager.ScreenType.ControlsTutorial, MenuManager.TransitionType.Swap, null));
+	}
 }

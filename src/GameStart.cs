@@ -41,7 +41,10 @@ public class GameStart : MonoBehaviour
 		gameObject.AddComponent<KTInputManager>();
 		gameObject.AddComponent<ButtonCalloutManager>();
 		gameObject.AddComponent<LoadingOverlay>();
-		new GameObject("MenuManager").AddComponent<MenuManager>().transform.parent = transform;
+		MenuManager menu = new GameObject("MenuManager").AddComponent<MenuManager>();
+		menu.transform.parent = transform;
+		Assets.Scripts.Progression.ProgressionManager.Load();
+		UnlockState.AddScreenPrefabs(menu.ScreenPrefabs);
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
 	}
@@ -92,6 +95,7 @@ public class GameStart : MonoBehaviour
 		prefabs.FreeplayDevicePrefab = SetupRoomLayout.Holdable("FreeplayDevice");
 		FreeplayDevice.AddLayout(prefabs.FreeplayDevicePrefab);
 		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
+		BombBinder.AddLayout(prefabs.BombBinderPrefab);
 		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
 		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");
 		go.AddComponent<ModManager>().ModDefaultPrefabs = prefabs;

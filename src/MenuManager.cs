@@ -19,7 +19,12 @@ public class MenuManager : MonoBehaviour
 		ManageInstalledMods,
 		ModLoadingScreen,
 		SteamWorkshopChildItemsPopup,
-		ModManagerErrorScreen
+		ModManagerErrorScreen,
+		LearnMore,
+		Verification,
+		ControlsTutorialIntro,
+		ControlsTutorial,
+		ControlsTutorialComplete
 	}
 
 	public enum TransitionType

@@ -10,6 +10,10 @@ public class PostGameState : SceneState
 
 	public override void EnterState()
 	{
+		if (Assets.Scripts.Records.RecordManager.Instance.GetCurrentRecord().Result == Assets.Scripts.Records.GameResultEnum.Defused)
+		{
+			Assets.Scripts.Progression.ProgressionManager.Instance.CompleteMission(SceneManager.Instance.GameplayState.Mission.ID);
+		}
 		screen = new GameObject("ResultsScreen");
 		Selectable root = screen.AddComponent<Selectable>();
 		Selectable continueButton = Layout.Child<Selectable>(screen, "Continue");

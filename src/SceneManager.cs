@@ -29,6 +29,7 @@ public class SceneManager : MonoBehaviour
 	public GameplayState GameplayState { get; protected set; }
 	public PostGameState PostGameState { get; protected set; }
 	public ModManagerState ModManagerState { get; protected set; }
+	public UnlockState UnlockState { get; protected set; }
 
 	protected SceneState currentSceneState;
 
@@ -42,15 +43,26 @@ public class SceneManager : MonoBehaviour
 		GameplayState = new GameplayState();
 		PostGameState = new PostGameState();
 		ModManagerState = new ModManagerState();
+		UnlockState = new UnlockState();
 		if (Assets.Scripts.Platform.AbstractPlatformUtil.Instance.IsVRMode())
 		{
 			PlayerController = VRRigLayout.Build(UnityEngine.VR.VRSettings.loadedDeviceName);
 		}
 	}
 
+	/// <summary>
+	/// A profile that has not yet watched the overview, verified and done the tutorial goes through the Unlock state first.
+	/// </summary>
 	private void Start()
 	{
-		EnterSetupState();
+		if (Assets.Scripts.Progression.ProgressionManager.Instance.IsUnlockDone())
+		{
+			EnterSetupState();
+		}
+		else
+		{
+			EnterUnlockState(null);
+		}
 	}
 
 	public void EnterSetupState()
@@ -62,6 +74,15 @@ public class SceneManager : MonoBehaviour
 	{
 		GameplayState.Mission = mission;
 		EnterState(State.Gameplay, GameplayState);
+	}
+
+	/// <summary>
+	/// The binder's tutorial alone, or with null what a new profile has still to go through.
+	/// </summary>
+	public void EnterUnlockState(string tutorialMissionID)
+	{
+		UnlockState.SetTutorial(tutorialMissionID);
+		EnterState(State.Unlock, UnlockState);
 	}
 
 	public void EnterPostGameState()

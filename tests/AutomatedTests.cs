@@ -9,22 +9,22 @@ using Xunit;
 [Collection("Engine")]
 public class AutomatedTests
 {
-	/// <summary>Starts the game with -automatedtests for the fixture, runs frames until the bomb is in play.</summary>
+	/// <summary>Starts the game with -automatedtests for the fixture, runs frames until the freeplay bomb is in play.</summary>
 	private static Bomb StartUntilBomb(string fixture)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "autotests-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
 		TestGame.Start("-automatedtests", fixture);
-		Assert.True(Player.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay, 3000));
+		Assert.True(Player.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Mission.ID == "freeplay", 6000));
 		return SceneManager.Instance.GameplayState.Bomb;
 	}
 
-	/// <summary>Runs until the game quits, then reads the one test case of test_report.xml.</summary>
-	private static XElement ReportedCase()
+	/// <summary>Runs until the game quits, then reads the test cases of test_report.xml.</summary>
+	public static XElement[] ReportedCases()
 	{
 		Assert.True(Player.RunUntilQuit(6000));
 		XElement suite = XElement.Load(Path.Combine(Application.persistentDataPath, "test_report.xml"));
-		return Assert.Single(suite.Elements("testcase"));
+		return suite.Elements("testcase").ToArray();
 	}
 
 	[Fact]
@@ -36,7 +36,7 @@ public class AutomatedTests
 		Assert.All(bomb.BombComponents, c => Assert.True(c.IsSolvable));
 		Assert.Equal(300f, bomb.TimeRemaining, 0.5f);
 		Assert.Equal(2, bomb.BombComponents.Select(c => c.GetComponentInParent<BombFace>()).Distinct().Count());
-		XElement testCase = ReportedCase();
+		XElement testCase = Assert.Single(ReportedCases());
 		Assert.Equal("TestPassFreeplay", (string)testCase.Attribute("name"));
 		Assert.Empty(testCase.Elements("failure").Concat(testCase.Elements("error")));
 		Assert.Equal(GameResultEnum.Defused, RecordManager.Instance.GetCurrentRecord().Result);
@@ -44,16 +44,16 @@ public class AutomatedTests
 	}
 
 	[Fact]
-	public void SolveMissionsFreeplayCaseWithDefaultSettingsServesTheNeedyModuleAndPasses()
+	public void SolveMissionsPassesEachMissionInOrderThenTheFreeplayCaseServingTheNeedyModule()
 	{
 		Bomb bomb = StartUntilBomb("SolveMissionsTestFixture");
 		Assert.Equal(1, bomb.Seed);
 		NeedyComponent needy = Assert.Single(bomb.BombComponents.OfType<NeedyComponent>());
 		Assert.True(Player.RunUntil(() => needy.IsAwake, 3000));
 		Assert.True(Player.RunUntil(() => !needy.IsAwake, 300));
-		XElement testCase = ReportedCase();
-		Assert.Equal("TestPassFreeplay", (string)testCase.Attribute("name"));
-		Assert.Empty(testCase.Elements("failure").Concat(testCase.Elements("error")));
+		XElement[] cases = ReportedCases();
+		Assert.Equal(new[] { "TestPass_firstbomb", "TestPass_somethingneedy", "TestPass_againsttheclock", "TestPassFreeplay" }, cases.Select(c => (string)c.Attribute("name")));
+		Assert.All(cases, c => Assert.Empty(c.Elements("failure").Concat(c.Elements("error"))));
 		Assert.All(RecordManager.Instance.GetCurrentRecord().Strikes, s => Assert.Null(s));
 	}
 
@@ -68,7 +68,7 @@ public class AutomatedTests
 		Assert.False(bomb.HasDetonated);
 		wrong.HandleInteract();
 		Assert.True(bomb.HasDetonated);
-		XElement testCase = ReportedCase();
+		XElement testCase = Assert.Single(ReportedCases());
 		Assert.Contains("check failed", (string)testCase.Element("failure").Attribute("message"));
 		Assert.Contains(TestGame.Log, l => l.StartsWith("Error: ") && l.EndsWith("RoundResult check failed. Expected: Defused Actual: Exploded"));
 		Assert.Equal(GameResultEnum.Exploded, RecordManager.Instance.GetCurrentRecord().Result);

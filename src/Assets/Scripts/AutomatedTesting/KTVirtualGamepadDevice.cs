@@ -43,12 +43,22 @@ namespace Assets.Scripts.AutomatedTesting
 			heldControls.Remove(GetControl(action));
 		}
 
+		/// <summary>
+		/// A tap of a control still down from the frame before waits a frame up, so that it is a press of its own.
+		/// </summary>
 		public override void Update()
 		{
+			HashSet<InputControlType> wasDown = new HashSet<InputControlType>(pressedControls);
 			pressedControls.Clear();
 			pressedControls.UnionWith(heldControls);
-			pressedControls.UnionWith(tappedControls);
-			tappedControls.Clear();
+			foreach(InputControlType control in new List<InputControlType>(tappedControls))
+			{
+				if(!wasDown.Contains(control))
+				{
+					pressedControls.Add(control);
+					tappedControls.Remove(control);
+				}
+			}
 		}
 
 		protected static InputControlType GetControl(PlayerAction action)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Assets.Scripts.Missions
 {
 	/// <summary>
@@ -6,5 +8,6 @@ namespace Assets.Scripts.Missions
 	public class MissionDatabase
 	{
 		public TableOfContentsMetaData TableOfContents;
+		public List<Mission> Missions = new List<Mission>();
 	}
 }

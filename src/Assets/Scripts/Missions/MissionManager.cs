@@ -1,7 +1,10 @@
+using Newtonsoft.Json;
+using UnityEngine;
+
 namespace Assets.Scripts.Missions
 {
 	/// <summary>
-	/// The game's missions. Declared here: until the missions are loaded there is no database.
+	/// The game's missions, read from the data file Resources/Missions.json.
 	/// </summary>
 	public class MissionManager
 	{
@@ -12,9 +15,14 @@ namespace Assets.Scripts.Missions
 
 		public MissionDatabase MissionDB { get; protected set; }
 
+		protected MissionManager()
+		{
+			MissionDB = JsonConvert.DeserializeObject<MissionDatabase>(Resources.Load<TextAsset>("Missions").text);
+		}
+
 		public Mission GetMission(string missionID)
 		{
-			return null;
+			return MissionDB.Missions.Find(mission => mission.ID == missionID);
 		}
 	}
 }
