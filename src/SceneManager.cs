@@ -51,11 +51,13 @@ public class SceneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A profile that has not yet watched the overview, verified and done the tutorial goes through the Unlock state first.
+	/// A profile that has not yet watched the overview, verified and done the tutorial goes through the Unlock state first
+	/// (in a run of named test fixtures, only when the verification fixture is among them).
 	/// </summary>
 	private void Start()
 	{
-		if (Assets.Scripts.Progression.ProgressionManager.Instance.IsUnlockDone())
+		Assets.Scripts.AutomatedTesting.TestManager tests = Assets.Scripts.AutomatedTesting.TestManager.Instance;
+		if (Assets.Scripts.Progression.ProgressionManager.Instance.IsUnlockDone() || (tests != null && tests.TestFixturesToExecute.Count > 0 && !tests.TestFixturesToExecute.Contains("VerificationTestFixture")))
 		{
 			EnterSetupState();
 		}
