@@ -54,9 +54,11 @@ public class GameStart : MonoBehaviour
 		gameObject.AddComponent<KTInputManager>();
 		gameObject.AddComponent<ButtonCalloutManager>();
 		gameObject.AddComponent<LoadingOverlay>();
-		MenuManager menuManager = new GameObject("MenuManager").AddComponent<MenuManager>();
-		menuManager.transform.parent = transform;
-		ModScreenLayouts.Register(menuManager.ScreenPrefabs);
+		MenuManager menu = new GameObject("MenuManager").AddComponent<MenuManager>();
+		menu.transform.parent = transform;
+		Assets.Scripts.Progression.ProgressionManager.Load();
+		ModScreenLayouts.Register(menu.ScreenPrefabs);
+		UnlockState.AddScreenPrefabs(menu.ScreenPrefabs);
 		UnityEngine.SceneManagement.SceneManager.sceneLoaded += OnSceneLoaded;
 		logger.InfoFormat("Game started: {0}", string.Join(" ", CommandLine));
 	}
@@ -111,6 +113,7 @@ public class GameStart : MonoBehaviour
 		prefabs.FreeplayDevicePrefab = SetupRoomLayout.Holdable("FreeplayDevice");
 		FreeplayDevice.AddLayout(prefabs.FreeplayDevicePrefab);
 		prefabs.BombBinderPrefab = SetupRoomLayout.Holdable("BombBinder");
+		BombBinder.AddLayout(prefabs.BombBinderPrefab);
 		prefabs.DossierPrefab = SetupRoomLayout.Holdable("Dossier");
 		prefabs.ModManagerHoldablePrefab = SetupRoomLayout.Holdable("ModManagerHoldable");
 		prefabs.ModManagerHoldablePrefab.AddComponent<ModManagerHoldable>();
