@@ -63,11 +63,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
 		public static void Quit()
 		{
 			Player.QuitRequested = true;

@@ -12,9 +12,6 @@ namespace UnityEngine
 		internal bool activeSelfRaw = true;
 		internal bool keptOnLoad;
 
-		public string tag = "Untagged";
-		public int layer;
-
 		public GameObject() : this("New Game Object")
 		{
 		}
@@ -157,21 +154,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			List<T> found = new List<T>();
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				found.AddRange(t.gameObject.GetComponents<T>());
-			}
-			return found.ToArray();
-		}
-
-		public static GameObject Find(string name)
-		{
-			return Live().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
 		}
 
 		internal override void DestroyNow()

@@ -20,11 +20,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceID;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().Name + ")";
@@ -186,8 +181,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name);
 			copy.activeSelfRaw = source.activeSelf;
-			copy.tag = source.tag;
-			copy.layer = source.layer;
 			map[source] = copy;
 			Transform st = source.transform;
 			Transform ct = copy.transform;

@@ -29,10 +29,6 @@ namespace UnityEngine
 	{
 	}
 
-	public class SkinnedMeshRenderer : Renderer
-	{
-	}
-
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
@@ -87,11 +83,6 @@ namespace UnityEngine
 		{
 			get { return Object.FindObjectOfType<Camera>(); }
 		}
-	}
-
-	public class Light : Behaviour
-	{
-		public float intensity = 1f;
 	}
 
 	public class Animator : Behaviour

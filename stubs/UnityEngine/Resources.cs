@@ -91,7 +91,6 @@ namespace UnityEngine
 		}
 
 		public Color color { get; set; } = Color.white;
-		public Texture mainTexture { get; set; }
 
 		public void SetColor(string name, Color value)
 		{

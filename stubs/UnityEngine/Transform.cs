@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		private Transform parentTransform;
 		internal readonly List<Transform> Children = new List<Transform>();
@@ -33,16 +33,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return Children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return Children.ToList().GetEnumerator();
-		}
-
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
 		}
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
@@ -83,20 +73,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetAsLastSibling()
-		{
-			if (parentTransform != null)
-			{
-				parentTransform.Children.Remove(this);
-				parentTransform.Children.Add(this);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentTransform == null ? 0 : parentTransform.Children.IndexOf(this);
-		}
-
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -129,12 +105,6 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -143,11 +113,6 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
 		}
 
 		public Vector3 up
@@ -167,21 +132,11 @@ namespace UnityEngine
 			return parentTransform == null ? v : parentTransform.TransformVector(v);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 p = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
 			Vector3 q = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 	}
 }
