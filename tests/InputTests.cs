@@ -9,15 +9,6 @@ using Xunit;
 [Collection("Engine")]
 public class InputTests
 {
-	private static KTVirtualGamepadDevice UseGamepad()
-	{
-		KTVirtualGamepadDevice pad = new KTVirtualGamepadDevice();
-		InputManager.AttachDevice(pad);
-		KTInputManager.Instance.SetControlType(ControlType.Gamepad, false);
-		KTInputManager.Instance.SetCurrentDevice(pad);
-		return pad;
-	}
-
 	[Fact]
 	public void ButtonCalloutShowsTheKeyOrTheGamepadIcon()
 	{
@@ -27,7 +18,7 @@ public class InputTests
 		Assert.Equal("Return", callout.FallbackText.text);
 		Assert.False(callout.Icon.gameObject.activeSelf);
 
-		UseGamepad();
+		TestGame.UseGamepad();
 		Assert.True(callout.Icon.gameObject.activeSelf);
 		Assert.False(callout.FallbackText.gameObject.activeSelf);
 		Assert.Same(ButtonCalloutManager.Instance.IconButton_A, callout.Icon.sharedMaterial);
@@ -57,7 +48,7 @@ public class InputTests
 		Player.Frame();
 		Assert.Equal("Return, Escape, Left, Up, Right, Down", display.ButtonCallout.FallbackText.text);
 
-		UseGamepad();
+		TestGame.UseGamepad();
 		Player.Frame();
 		ButtonCallout[] callouts = display.GetComponentsInChildren<ButtonCallout>();
 		ButtonCalloutManager icons = ButtonCalloutManager.Instance;
@@ -69,7 +60,7 @@ public class InputTests
 	public void VirtualGamepadPressesForOneFrameOrUntilCleared()
 	{
 		TestGame.Start();
-		KTVirtualGamepadDevice pad = UseGamepad();
+		KTVirtualGamepadDevice pad = TestGame.UseGamepad();
 		DefuserActions actions = KTInputManager.Instance.Actions;
 		pad.DoAction(actions.Select, false);
 		Player.Frame();
