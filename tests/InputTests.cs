@@ -67,7 +67,7 @@ public class InputTests
 		Assert.True(actions.Select.WasPressed);
 		Assert.Same(pad, InputManager.ActiveDevice);
 		Player.Frame();
-		Assert.True(actions.Select.WasReleased);
+		Assert.False(actions.Select.IsPressed);
 
 		pad.DoAction(actions.Deselect, true);
 		Player.RunFrames(3);

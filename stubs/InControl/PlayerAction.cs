@@ -30,11 +30,6 @@ namespace InControl
 			get { return IsPressed && !lastPressed; }
 		}
 
-		public bool WasReleased
-		{
-			get { return !IsPressed && lastPressed; }
-		}
-
 		public void AddDefaultBinding(InputControlType control)
 		{
 			AddBinding(new DeviceBindingSource(control));
