@@ -152,7 +152,8 @@ public class KTInputManager : MonoBehaviour
 
 	/// <summary>
 	/// The actions read the current device while a gamepad is the control type, otherwise the
-	/// keyboard; every callout and binding display is handed them (only new ones unless all).
+	/// active one (keys count either way); every callout and binding display is handed them (only
+	/// new ones unless all).
 	/// </summary>
 	protected void HandOutActions(bool all)
 	{

@@ -3,7 +3,7 @@ using InControl;
 namespace Assets.Scripts.Input
 {
 	/// <summary>
-	/// The player's actions: moving the selection, rotating the held object, selecting and deselecting.
+	/// The player's actions: moving the selection, rotating the held object, selecting, deselecting and help.
 	/// </summary>
 	public class DefuserActions : PlayerActionSet
 	{
