@@ -87,20 +87,16 @@ namespace Steamworks
 		APIDispatchDelegate func;
 		SteamAPICall_t call;
 
-		public CallResult(APIDispatchDelegate func = null)
+		public CallResult(APIDispatchDelegate func)
 		{
 			this.func = func;
 		}
 
-		public void Set(SteamAPICall_t hAPICall, APIDispatchDelegate func = null)
+		public void Set(SteamAPICall_t hAPICall)
 		{
 			Cancel();
-			if (func != null)
-			{
-				this.func = func;
-			}
 			call = hAPICall;
-			SteamAPI.Listen(call, r => this.func((T)r, false));
+			SteamAPI.Listen(call, r => func((T)r, false));
 		}
 
 		public void Cancel()
@@ -176,7 +172,7 @@ namespace Steamworks
 		public ulong BytesDownloaded;
 		public ulong BytesTotal;
 		public bool Favorited;
-		// "up", "down", "skip" or none.
+		// "up", "down" or none.
 		public string Vote;
 		public string Preview;
 

@@ -19,7 +19,6 @@ namespace Steamworks
 		public ulong m_PublishedFileId;
 		public PublishedFileId_t(ulong value) { m_PublishedFileId = value; }
 		public static explicit operator PublishedFileId_t(ulong value) { return new PublishedFileId_t(value); }
-		public static explicit operator ulong(PublishedFileId_t id) { return id.m_PublishedFileId; }
 		public override string ToString() { return m_PublishedFileId.ToString(); }
 	}
 
@@ -91,6 +90,5 @@ namespace Steamworks
 		public EResult m_eResult;
 		public bool m_bVotedUp;
 		public bool m_bVotedDown;
-		public bool m_bVoteSkipped;
 	}
 }

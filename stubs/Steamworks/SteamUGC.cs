@@ -101,7 +101,7 @@ namespace Steamworks
 		{
 			CatalogueItem item = SteamAPI.Find(nPublishedFileID);
 			string vote = item == null ? null : item.Vote;
-			return SteamAPI.Answer(new GetUserItemVoteResult_t { m_nPublishedFileId = nPublishedFileID, m_eResult = Found(item), m_bVotedUp = vote == "up", m_bVotedDown = vote == "down", m_bVoteSkipped = vote == "skip" });
+			return SteamAPI.Answer(new GetUserItemVoteResult_t { m_nPublishedFileId = nPublishedFileID, m_eResult = Found(item), m_bVotedUp = vote == "up", m_bVotedDown = vote == "down" });
 		}
 
 		public static UGCQueryHandle_t CreateQueryAllUGCRequest(EUGCQuery eQueryType, EUGCMatchingUGCType eMatchingeMatchingUGCTypeFileType, AppId_t nCreatorAppID, AppId_t nConsumerAppID, uint unPage)
