@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Assets.Scripts.Mods.Screens
 {
 	/// <summary>
-	/// Asks the Workshop for mod details and keeps what it answered.
+	/// Asks the Workshop for mod details, pages of items and previews, and keeps the details and previews it answered.
 	/// </summary>
 	public class SteamWorkshopRequestManager : MonoBehaviour
 	{
