@@ -104,7 +104,7 @@ public class GameStart : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The mod manager, with the setup room's four holdables as its default prefabs (plain layouts for now).
+	/// The mod manager, with the setup room's four holdables as its default prefabs.
 	/// </summary>
 	private void CreateModManager()
 	{
