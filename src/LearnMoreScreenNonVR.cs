@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The overview screen's flat layout. Declared here.
+/// The overview screen's flat layout.
 /// </summary>
 public class LearnMoreScreenNonVR : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The overview screen's VR layout. Declared here.
+/// The overview screen's VR layout.
 /// </summary>
 public class LearnMoreScreenVR : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The controls tutorial's button module. Declared here.
+/// The controls tutorial's button module.
 /// </summary>
 public class TutorialButtonComponent : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The controls tutorial's wire module. Declared here.
+/// The controls tutorial's wire module.
 /// </summary>
 public class TutorialWireSetComponent : MonoBehaviour
 {

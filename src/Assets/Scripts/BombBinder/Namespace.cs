@@ -1,4 +1,4 @@
-// ModManager imports this namespace; none of its classes is used yet.
+// ModManager imports this namespace; none of its classes is used.
 namespace Assets.Scripts.BombBinder
 {
 }
