@@ -70,7 +70,7 @@ public class Bomb : MonoBehaviour
 		{
 			return;
 		}
-		record.Strikes[NumStrikes++] = new StrikeSource { ComponentType = component.ComponentType, TimeRemaining = TimeRemaining };
+		record.Strikes[NumStrikes++] = new StrikeSource();
 		logger.InfoFormat("Strike {0} of {1} from {2}", NumStrikes, NumStrikesToLose, component.ComponentType);
 		if (NumStrikes >= NumStrikesToLose)
 		{

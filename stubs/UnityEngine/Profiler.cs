@@ -6,7 +6,6 @@ namespace UnityEngine.Profiling
 	public static class Profiler
 	{
 		public static string logFile;
-		public static bool enableBinaryLog;
 		public static bool enabled;
 
 		internal static void WriteFrame()

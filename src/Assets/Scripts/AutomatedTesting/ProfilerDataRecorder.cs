@@ -12,7 +12,6 @@ namespace Assets.Scripts.AutomatedTesting
 		public void StartRecordingProfilerData(string testName)
 		{
 			Profiler.logFile = Path.Combine(Application.persistentDataPath, testName + ".profiler.log");
-			Profiler.enableBinaryLog = true;
 			Profiler.enabled = true;
 		}
 

@@ -1,13 +1,9 @@
-using Assets.Scripts.Missions;
-
 namespace Assets.Scripts.Records
 {
 	/// <summary>
-	/// What a strike came from.
+	/// A strike made in the round.
 	/// </summary>
 	public class StrikeSource
 	{
-		public ComponentTypeEnum ComponentType;
-		public float TimeRemaining;
 	}
 }
