@@ -1,8 +1,11 @@
+using Assets.Scripts.Missions;
+using Assets.Scripts.Progression;
+using Assets.Scripts.Records;
 using UnityEngine;
 
 /// <summary>
 /// After a round: the results screen, whose first cell continues to the setup room. The round's record stays with
-/// the record manager.
+/// the record manager; a defused mission (not freeplay) is completed.
 /// </summary>
 public class PostGameState : SceneState
 {
@@ -10,9 +13,10 @@ public class PostGameState : SceneState
 
 	public override void EnterState()
 	{
-		if (Assets.Scripts.Records.RecordManager.Instance.GetCurrentRecord().Result == Assets.Scripts.Records.GameResultEnum.Defused)
+		string missionID = SceneManager.Instance.GameplayState.Mission.ID;
+		if (RecordManager.Instance.GetCurrentRecord().Result == GameResultEnum.Defused && missionID != FreeplayMissionGenerator.FREEPLAY_MISSION_ID)
 		{
-			Assets.Scripts.Progression.ProgressionManager.Instance.CompleteMission(SceneManager.Instance.GameplayState.Mission.ID);
+			ProgressionManager.Instance.CompleteMission(missionID);
 		}
 		screen = new GameObject("ResultsScreen");
 		Selectable root = screen.AddComponent<Selectable>();
