@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.AutomatedTesting;
+using Assets.Scripts.AutomatedTesting.TestFixtures;
 using Assets.Scripts.Mods.Screens;
 using Assets.Scripts.Platform;
+using Assets.Scripts.Progression;
 using Assets.Scripts.Services;
 using Assets.Scripts.Services.Steam;
 using Assets.Scripts.Settings;
@@ -91,7 +93,8 @@ public class GameStart : MonoBehaviour
 
 	/// <summary>
 	/// `-automatedtests [Fixture1,Fixture2]` (all fixtures without names) runs the test fixtures, then quits;
-	/// `-captureprofilerdata` logs each test's frames, `-disableheadtracking` keeps the VR camera still.
+	/// `-captureprofilerdata` logs each test's frames, `-disableheadtracking` keeps the VR camera still. Named fixtures
+	/// without the verification fixture run on a profile past the Unlock state.
 	/// </summary>
 	private void RunAutomatedTestsIfAsked()
 	{
@@ -99,7 +102,14 @@ public class GameStart : MonoBehaviour
 		if (i >= 0)
 		{
 			bool named = i + 1 < CommandLine.Length && !CommandLine[i + 1].StartsWith("-");
-			TestManager.RunAutomatedTests(named ? CommandLine[i + 1].Split(',').ToList() : new List<string>(), CommandLine.Contains("-captureprofilerdata"), CommandLine.Contains("-disableheadtracking"));
+			List<string> fixtures = named ? CommandLine[i + 1].Split(',').ToList() : new List<string>();
+			if (fixtures.Count > 0 && !fixtures.Contains(typeof(VerificationTestFixture).Name))
+			{
+				// Only the verification fixture begins in the Unlock state of a new profile; the others begin past it.
+				ProgressionManager progression = ProgressionManager.Instance;
+				progression.WatchedOverview = progression.Verified = progression.TutorialDone = true;
+			}
+			TestManager.RunAutomatedTests(fixtures, CommandLine.Contains("-captureprofilerdata"), CommandLine.Contains("-disableheadtracking"));
 		}
 	}
 

@@ -51,13 +51,11 @@ public class SceneManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A profile that has not yet watched the overview, verified and done the tutorial goes through the Unlock state first
-	/// (in a run of named test fixtures, only when the verification fixture is among them).
+	/// A profile that has not yet watched the overview, verified and done the tutorial goes through the Unlock state first.
 	/// </summary>
 	private void Start()
 	{
-		Assets.Scripts.AutomatedTesting.TestManager tests = Assets.Scripts.AutomatedTesting.TestManager.Instance;
-		if (Assets.Scripts.Progression.ProgressionManager.Instance.IsUnlockDone() || (tests != null && tests.TestFixturesToExecute.Count > 0 && !tests.TestFixturesToExecute.Contains("VerificationTestFixture")))
+		if (Assets.Scripts.Progression.ProgressionManager.Instance.IsUnlockDone())
 		{
 			EnterSetupState();
 		}
