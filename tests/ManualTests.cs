@@ -63,6 +63,7 @@ public class ManualTests
 		Assert.Equal(mods, manual.GridView.ModManualWarning.activeSelf);
 		if(mods)
 		{
+			Assert.Equal("Mods are enabled: their pages are in the mod manual.", manual.GridView.ModManualWarning.GetComponent<TMPro.TextMeshPro>().text);
 			Assert.Equal(rowLength - 2, manual.GridView.ModManualButton.x);
 			Assert.Equal(cells / rowLength - 1, manual.GridView.ModManualButton.y);
 		}

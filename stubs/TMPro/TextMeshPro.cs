@@ -1,11 +1,20 @@
-// Stand-in for TextMesh Pro's text components: the text is kept, and its bounds grow with its length; nothing is drawn.
+// Stand-in for TextMesh Pro's text components: the text is kept (serialized, so a prefab's text survives Instantiate),
+// and its bounds grow with its length; nothing is drawn.
 using UnityEngine;
 
 namespace TMPro
 {
 	public class TextMeshPro : MonoBehaviour
 	{
-		public string text { get; set; } = string.Empty;
+		[SerializeField]
+		private string m_text = string.Empty;
+
+		public string text
+		{
+			get { return m_text; }
+			set { m_text = value; }
+		}
+
 		public Color color { get; set; } = Color.white;
 
 		/// <summary>A line of text a tenth of a unit high, each character half as wide.</summary>
@@ -19,7 +28,15 @@ namespace TMPro
 
 	public class TextMeshProUGUI : MonoBehaviour
 	{
-		public string text { get; set; } = string.Empty;
+		[SerializeField]
+		private string m_text = string.Empty;
+
+		public string text
+		{
+			get { return m_text; }
+			set { m_text = value; }
+		}
+
 		public Color color { get; set; } = Color.white;
 	}
 }
