@@ -40,6 +40,9 @@ public class WidgetTests
 		Assert.Equal(widgets.OfType<BatteryWidget>().Select(b => "{\"numbatteries\":" + b.GetNumberOfBatteries() + "}"), batteries);
 		Assert.Equal(indicators.Select(i => "{\"label\":\"" + i.Label + "\",\"on\":\"" + i.On + "\"}"), info.QueryWidgets(KMBombInfo.QUERYKEY_GET_INDICATOR, null));
 		Assert.Equal(widgets.OfType<PortWidget>().Count(), info.QueryWidgets(KMBombInfo.QUERYKEY_GET_PORTS, null).Count(r => r.StartsWith("{\"presentPorts\":[")));
+		manager.WidgetPrefabs = new List<Widget> { Layout.Prefab("KMWidget").AddComponent<ModWidget>() };
+		manager.SpawnWidgets(1);
+		Assert.Equal(batteries, info.QueryWidgets(KMBombInfo.QUERYKEY_GET_BATTERIES, null));
 	}
 
 	[Fact]
