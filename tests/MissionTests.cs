@@ -44,17 +44,18 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void AMissionLeftLockedByAFailedOneFailsItsCase()
+	public void ARoundBlownUpWhileTheBotMovesFailsItsCaseAndLeavesTheNextMissionLocked()
 	{
 		XElement[] cases = Run(false, "SolveMissionsTestFixture", () =>
 		{
 			Assert.True(Player.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay, 3000));
+			Assert.True(Player.RunUntil(() => TestGame.Log.Last().EndsWith("DoAction: RotateLeft (held=True)"), 300));
 			ModulePuzzle puzzle = SceneManager.Instance.GameplayState.Bomb.BombComponents[0].GetComponent<ModulePuzzle>();
 			Selectable wrong = puzzle.Buttons.First(b => b != puzzle.RightButton);
 			Enumerable.Range(0, 3).ToList().ForEach(i => wrong.HandleInteract());
 		});
 		Assert.Equal("TestPass_firstbomb", (string)cases[0].Attribute("name"));
-		Assert.NotNull(cases[0].Element("failure"));
+		Assert.StartsWith("NullReferenceException", (string)cases[0].Element("failure").Attribute("message"));
 		Assert.Equal("TestPass_somethingneedy", (string)cases[1].Attribute("name"));
 		Assert.Contains("Mission is locked and cannot be run right now!: somethingneedy", (string)cases[1].Element("failure").Attribute("message"));
 		Assert.Empty(cases.Last().Elements("failure"));

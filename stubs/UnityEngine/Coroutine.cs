@@ -21,7 +21,7 @@ namespace UnityEngine
 		private float yieldRealtime;
 		internal bool Done;
 		// Stopped (by StopCoroutine or its owner's end) rather than finished: as in the engine, a coroutine waiting
-		// on it never goes on.
+		// on it, or on one whose owner is destroyed, never goes on.
 		internal bool Stopped;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -70,7 +70,7 @@ namespace UnityEngine
 			Coroutine other = waitingOn as Coroutine;
 			if (other != null)
 			{
-				return other.Done && !other.Stopped;
+				return other.Done && !other.Stopped && !other.Owner.destroyed;
 			}
 			AsyncOperation operation = waitingOn as AsyncOperation;
 			if (operation != null)
