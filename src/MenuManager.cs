@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -84,7 +85,22 @@ public class MenuManager : MonoBehaviour
 		}
 		screenStack.Remove(screen);
 		screenStack.Add(screen);
-		ShowScreen(screen, onComplete);
+		screen.gameObject.SetActive(true);
+		StartCoroutine(CompleteTransition(screen, onComplete));
+	}
+
+	/// <summary>
+	/// A transition completes after the call that started it: only then does the new screen take the input and enter.
+	/// </summary>
+	protected IEnumerator CompleteTransition(MenuScreen screen, Action onComplete)
+	{
+		yield return null;
+		screen.SetupSelection();
+		screen.EnterScreenComplete();
+		if (onComplete != null)
+		{
+			onComplete();
+		}
 	}
 
 	/// <summary>
@@ -100,9 +116,11 @@ public class MenuManager : MonoBehaviour
 		}
 		if (CurrentScreen != null)
 		{
-			ShowScreen(CurrentScreen, onComplete);
+			// The screen is shown again as it was left, not entered anew.
+			CurrentScreen.gameObject.SetActive(true);
+			CurrentScreen.SetupSelection();
 		}
-		else if (onComplete != null)
+		if (onComplete != null)
 		{
 			onComplete();
 		}
@@ -120,16 +138,5 @@ public class MenuManager : MonoBehaviour
 	{
 		screen.ReleaseSelection();
 		screen.gameObject.SetActive(false);
-	}
-
-	protected void ShowScreen(MenuScreen screen, Action onComplete)
-	{
-		screen.gameObject.SetActive(true);
-		screen.SetupSelection();
-		screen.EnterScreenComplete();
-		if (onComplete != null)
-		{
-			onComplete();
-		}
 	}
 }

@@ -131,6 +131,7 @@ public class FlowTests
 		Assert.False(warning.gameObject.activeSelf);
 		bool done = false;
 		menu.TransitionToScreen(MenuManager.ScreenType.ModDetail, MenuManager.TransitionType.PushAndReplace, () => done = true);
+		Player.Frame();
 		Assert.True(done);
 		Assert.Equal("DetailButton", Current().name);
 		Assert.False(main.gameObject.activeSelf);

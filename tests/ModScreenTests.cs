@@ -53,6 +53,7 @@ public class ModScreenTests : IDisposable
 	internal static T Screen<T>() where T : MenuScreen
 	{
 		Assert.True(Player.RunUntil(() => MenuManager.Instance.CurrentScreen is T, 600));
+		Player.Frame();
 		return (T)MenuManager.Instance.CurrentScreen;
 	}
 

@@ -44,6 +44,7 @@ public class WorkshopTests : IDisposable
 	private void Results()
 	{
 		Assert.True(Player.RunUntil(() => browser.Status.text != "Querying Steam Workshop...", 60));
+		Player.Frame();
 	}
 
 	private string[] Page()
@@ -107,8 +108,16 @@ public class WorkshopTests : IDisposable
 		Assert.Equal(new[] { "", "No results" }, Page());
 
 		ToBrowser(false, "2");
+		ModManagerErrorScreen error = Screen<ModManagerErrorScreen>();
+		Assert.Equal("Fail (2)", error.ResultText.text);
+		Assert.Same(error.BackButton, Current());
+		TestGame.Press(a => a.Deselect);
+		Assert.Same(browser, Screen<SteamWorkshopBrowserScreen>());
 		Assert.Equal(SteamWorkshopUtil.ERROR_TEXT, browser.Status.text);
-		Assert.Equal("Fail (2)", Screen<ModManagerErrorScreen>().ResultText.text);
+		TestGame.Press(a => a.Deselect);
+		Screen<SteamWorkshopCategorySelectScreen>();
+		TestGame.Press(a => a.Deselect);
+		Screen<ModManagerMainMenuScreen>();
 	}
 
 	[Fact]
@@ -119,6 +128,8 @@ public class WorkshopTests : IDisposable
 		Assert.Equal("Item 61", Screen<ModDetailScreen>().Title.text);
 		TestGame.Press(a => a.Deselect);
 		Assert.Same(browser, Screen<SteamWorkshopBrowserScreen>());
+		Results();
+		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
 	}
 
 	[Theory]

@@ -49,11 +49,15 @@ namespace Steamworks
 		{
 			foreach (ulong call in listeners.Keys.Where(results.ContainsKey).ToList())
 			{
-				Action<object> listener = listeners[call];
 				object result = results[call];
-				listeners.Remove(call);
 				results.Remove(call);
-				listener(result);
+				// A listener that an earlier callback of this pass cancelled gets nothing.
+				Action<object> listener;
+				if (listeners.TryGetValue(call, out listener))
+				{
+					listeners.Remove(call);
+					listener(result);
+				}
 			}
 		}
 
