@@ -174,6 +174,7 @@ public class ModScreenTests : IDisposable
 	public void DetailsOfLocalAndWorkshopModsChildItemsUnsubscribingAndFailedRequests()
 	{
 		string ws = Mod("ws/201", "Alpha");
+		File.WriteAllText(Mod("mods/broken", "") + "/modInfo.json", "{");
 		Start(1, Item(201, "'title':'Alpha WS','author':'Ann','size':3072,'installed':true,'folder':'ws/201','children':[202,203]"),
 			Item(202, "'title':'Child B'"), "{'id':203,'title':'Child C'}", "{'id':204,'title':'D'}");
 		ModManager.Instance.EnableMods();
@@ -181,7 +182,14 @@ public class ModScreenTests : IDisposable
 		Player.RunFrames(100);
 		EnterModManager();
 		Choose(Screen<ModManagerMainMenuScreen>().ManageModsButton);
-		Choose(Entries(Screen<ManageModsScreen>())[2].ViewDetailsButton);
+		ManageModEntry[] entries = Entries(Screen<ManageModsScreen>());
+		ManageModEntry broken = entries.Single(e => e.Title.text == dir + "/mods/broken");
+		Assert.Same(ModManager.Instance.PlaceHolderTexture, broken.PreviewImage.texture);
+		Assert.Equal(4, entries.Count(e => e.ToggleButton.gameObject.activeSelf));
+		Choose(broken.ViewDetailsButton);
+		Assert.Equal("Error parsing modInfo.json", Screen<ModDetailScreen>().Author.text);
+		TestGame.Press(a => a.Deselect);
+		Choose(entries.Single(e => e.Title.text == "Mod 00").ViewDetailsButton);
 		ModDetailScreen detail = Screen<ModDetailScreen>();
 		Assert.Equal(new[] { "Mod 00", "1.2", "62 B" }, new[] { detail.Title.text, detail.Version.text, detail.Size.text });
 		Assert.False(detail.SubscribeButton.gameObject.activeSelf);

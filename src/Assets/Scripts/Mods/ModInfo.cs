@@ -12,7 +12,7 @@ namespace Assets.Scripts.Mods
 			SteamWorkshop
 		}
 
-		public string ID;
+		public string ID = string.Empty;
 
 		public string Title;
 
