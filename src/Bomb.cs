@@ -82,6 +82,10 @@ public class Bomb : MonoBehaviour
 	{
 		IsRoundOver = true;
 		HasDetonated = result == GameResultEnum.Exploded;
+		if (HasDetonated)
+		{
+			KTTrackedController.PlayHapticEvent(KTTrackedController.HapticType.Explosion);
+		}
 		record.Result = result;
 		logger.InfoFormat("Round over: {0} with {1} strikes", result, NumStrikes);
 		SceneManager.Instance.EnterPostGameState();

@@ -42,11 +42,36 @@ public class KTTrackedController : MonoBehaviour
 		AngularVelocity = angularVelocity;
 	}
 
-	public void InteractDown() { IsInteracting = true; }
+	/// <summary>
+	/// Plays the haptic event on the controller in use, when there is one.
+	/// </summary>
+	public static void PlayHapticEvent( HapticType type )
+	{
+		if( LastUsed != null && LastUsed.OnHapticEvent != null )
+		{
+			LastUsed.OnHapticEvent( type, 1f );
+		}
+	}
+
+	// An interact press does what Select does, a grab-menu press what Deselect does, on this controller now in use.
+	public void InteractDown()
+	{
+		IsInteracting = true;
+		HandleAnyButtonPress();
+		KTInputManager.Instance.SelectableManager.HandleInteract();
+	}
+
 	public void InteractReleased() { IsInteracting = false; }
 	public void GrabDown() { IsGrabbing = true; }
 	public void GrabReleased() { IsGrabbing = false; }
-	public void GrabMenuDown() { IsGrabMenuHeld = true; }
+
+	public void GrabMenuDown()
+	{
+		IsGrabMenuHeld = true;
+		HandleAnyButtonPress();
+		KTInputManager.Instance.SelectableManager.HandleCancel();
+	}
+
 	public void GrabMenuReleased() { IsGrabMenuHeld = false; }
 
 	// One trigger both interacts with what it points at and grabs it.

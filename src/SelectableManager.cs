@@ -34,6 +34,10 @@ public class SelectableManager : MonoBehaviour
 		}
 		if (selectable != null)
 		{
+			if (selectable != previous)
+			{
+				KTTrackedController.PlayHapticEvent(selectable.GetComponent<FloatingHoldable>() != null ? KTTrackedController.HapticType.HoldableSelection : KTTrackedController.HapticType.InteractiveSelection);
+			}
 			selectable.HandleSelect();
 			if (selectChild)
 			{
@@ -68,6 +72,11 @@ public class SelectableManager : MonoBehaviour
 			logger.DebugFormat("Pick up {0}", holdable.name);
 			currentHoldable = holdable;
 			holdable.PickUp();
+			KTTrackedController.PlayHapticEvent(KTTrackedController.HapticType.Grab);
+		}
+		else
+		{
+			KTTrackedController.PlayHapticEvent(KTTrackedController.HapticType.Interaction);
 		}
 		Selectable child = selectable.GetDefaultChild();
 		if (child != null)

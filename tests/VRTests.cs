@@ -56,6 +56,33 @@ public class VRTests
 	}
 
 	[Fact]
+	public void ATriggerPullPicksUpTheHighlightedHoldableWithAGrabPulseAndTheMenuButtonPutsItDown()
+	{
+		StartVR("OpenVR");
+		SelectableManager selection = KTInputManager.Instance.SelectableManager;
+		FloatingHoldable holdable = selection.GetCurrentSelectable().GetComponent<FloatingHoldable>();
+		SteamVR_Controller.Device device = SteamVR_Controller.Input(1);
+		device.SetPress(EVRButtonId.k_EButton_Axis1, true);
+		Player.RunFrames(20);
+		Assert.Same(holdable, selection.GetCurrentFloatingHoldable());
+		Assert.Equal(8, device.Pulses.Count(p => p == 1999));
+		device.SetPress(EVRButtonId.k_EButton_ApplicationMenu, true);
+		Player.Frame();
+		Assert.Null(selection.GetCurrentFloatingHoldable());
+
+		StartVR("Oculus");
+		selection = KTInputManager.Instance.SelectableManager;
+		holdable = selection.GetCurrentSelectable().GetComponent<FloatingHoldable>();
+		OVRInput.Set(OVRInput.Controller.RTouch, OVRInput.Axis1D.PrimaryIndexTrigger, 0.8f);
+		Player.Frame();
+		Assert.Same(holdable, selection.GetCurrentFloatingHoldable());
+		Assert.Equal(32, OVRHaptics.Channels[1].Queue.Count);
+		OVRInput.Set(OVRInput.Controller.RTouch, OVRInput.Button.One, true);
+		Player.Frame();
+		Assert.Null(selection.GetCurrentFloatingHoldable());
+	}
+
+	[Fact]
 	public void SteamVRVelocitiesTurnIntoWorldSpaceThroughTheParent()
 	{
 		GameObject player = StartVR("OpenVR");
