@@ -7,7 +7,6 @@ public class HoldableSpawnPoint : MonoBehaviour
 {
 	public Vector3 HoldablePosition;
 	public Quaternion HoldableRotation;
-	public int Index;
 	public int SelectableIndexX;
 	public int SelectableIndexY;
 
@@ -16,7 +15,6 @@ public class HoldableSpawnPoint : MonoBehaviour
 		HoldableSpawnPoint spawnPoint = go.AddComponent<HoldableSpawnPoint>();
 		spawnPoint.HoldablePosition = position;
 		spawnPoint.HoldableRotation = rotation;
-		spawnPoint.Index = index;
 		spawnPoint.SelectableIndexX = selectableIndexX;
 		spawnPoint.SelectableIndexY = selectableIndexY;
 		return spawnPoint;

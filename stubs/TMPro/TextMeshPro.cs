@@ -15,8 +15,6 @@ namespace TMPro
 			set { m_text = value; }
 		}
 
-		public Color color { get; set; } = Color.white;
-
 		/// <summary>A line of text a tenth of a unit high, each character half as wide.</summary>
 		public Bounds bounds { get; private set; }
 
@@ -36,7 +34,5 @@ namespace TMPro
 			get { return m_text; }
 			set { m_text = value; }
 		}
-
-		public Color color { get; set; } = Color.white;
 	}
 }

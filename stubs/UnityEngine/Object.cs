@@ -54,24 +54,11 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o)
-		{
-			return !IsDead(o);
-		}
-
 		public static void Destroy(Object obj)
 		{
 			if (!IsDead(obj))
 			{
 				Player.ScheduleDestroy(obj);
-			}
-		}
-
-		public static void Destroy(Object obj, float delay)
-		{
-			if (!IsDead(obj))
-			{
-				Player.ScheduleDestroy(obj, delay);
 			}
 		}
 

@@ -4,7 +4,6 @@ namespace UnityEngine.UI
 	public class Image : MonoBehaviour
 	{
 		public Material material { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
 	public class RawImage : MonoBehaviour
