@@ -7,13 +7,18 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class AutomatedTests
+public class AutomatedTests : IDisposable
 {
+	private readonly TestGame.DataFolder data = new TestGame.DataFolder();
+
+	public void Dispose()
+	{
+		data.Dispose();
+	}
+
 	/// <summary>Starts the game with -automatedtests for the fixture, runs frames until the freeplay bomb is in play.</summary>
 	private static Bomb StartUntilBomb(string fixture)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "autotests-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
 		TestGame.Start("-automatedtests", fixture);
 		Assert.True(Player.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Mission.ID == "freeplay", 6000));
 		return SceneManager.Instance.GameplayState.Bomb;

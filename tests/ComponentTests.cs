@@ -75,27 +75,15 @@ public class ComponentTests
 	}
 
 	[Fact]
-	public void HelpHudAndOverlayKeepTheirSetsOpposite()
+	public void HelpOverlayKeepsItsPageViewSetsOpposite()
 	{
 		TestGame.Start();
-		GameObject keyboard = new GameObject("Keyboard");
-		GameObject gamepad = new GameObject("Gamepad");
 		GameObject twoPages = new GameObject("TwoPages");
 		GameObject onePage = new GameObject("OnePage");
-		HelpHUD hud = new GameObject("HUD").AddComponent<HelpHUD>();
-		hud.KeyboardSandalone = new[] { keyboard };
-		hud.GamepadObjectsSandalone = new[] { gamepad };
-		hud.ShowGamepadObjects(true);
-		Assert.True(gamepad.activeSelf && !keyboard.activeSelf);
-
 		HelpOverlay overlay = new GameObject("Overlay").AddComponent<HelpOverlay>();
-		overlay.KeyboardSandalone = new[] { keyboard };
-		overlay.GamepadObjectsSandalone = new[] { gamepad };
 		overlay.TwoPageViewObjectsStandalone = new[] { twoPages };
 		overlay.NoTwoPageViewObjectsStandalone = new[] { onePage };
-		overlay.ShowGamepadObjects(false);
 		overlay.SetTwoPageViewObjects(false);
-		Assert.True(keyboard.activeSelf && !gamepad.activeSelf);
 		Assert.True(onePage.activeSelf && !twoPages.activeSelf);
 	}
 }

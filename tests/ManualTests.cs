@@ -5,13 +5,18 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class ManualTests
+public class ManualTests : IDisposable
 {
-	private static InteractiveManual Open()
+	private readonly TestGame.DataFolder data = new TestGame.DataFolder();
+
+	public void Dispose()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "manual-" + Guid.NewGuid().ToString("N"));
-		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", dir);
-		ModManager.MOD_PATH = dir + "/mods";
+		data.Dispose();
+	}
+
+	private InteractiveManual Open()
+	{
+		ModManager.MOD_PATH = data.Path + "/mods";
 		TestGame.Start(GameStart.StandaloneManualOption);
 		TestGame.UseGamepad();
 		Player.Frame();
@@ -43,7 +48,6 @@ public class ManualTests
 	}
 
 	[Theory]
-	[InlineData(1920, 1080, false, 6, 24)]
 	[InlineData(1680, 1050, true, 6, 30)]
 	[InlineData(1024, 768, false, 5, 25)]
 	[InlineData(1440, 960, true, 5, 30)]

@@ -8,12 +8,18 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class MissionTests
+public class MissionTests : IDisposable
 {
+	private readonly TestGame.DataFolder data = new TestGame.DataFolder();
+
+	public void Dispose()
+	{
+		data.Dispose();
+	}
+
 	/// <summary>Starts the fixtures on a profile of its own (new, or through the Unlock state) and reads the report.</summary>
 	private static XElement[] Run(bool newProfile, string fixtures, Action whilePlaying = null)
 	{
-		Environment.SetEnvironmentVariable("GAME_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "missions-" + Guid.NewGuid().ToString("N")));
 		TestGame.Start(newProfile, "-automatedtests", fixtures);
 		if (whilePlaying != null)
 		{

@@ -11,7 +11,6 @@ using Xunit;
 public class ModScreenTests : IDisposable
 {
 	private string dir = Path.Combine(Path.GetTempPath(), "modscreens-" + Guid.NewGuid().ToString("N"));
-	private static readonly byte[] Png = { 0, 80, 78, 71, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 4, 0, 0, 0, 2 };
 
 	public void Dispose()
 	{
@@ -45,11 +44,6 @@ public class ModScreenTests : IDisposable
 		TestGame.ToSetupRoom();
 	}
 
-	internal static Selectable Current()
-	{
-		return KTInputManager.Instance.GetCurrentSelectable();
-	}
-
 	internal static T Screen<T>() where T : MenuScreen
 	{
 		Assert.True(Player.RunUntil(() => MenuManager.Instance.CurrentScreen is T, 600));
@@ -60,12 +54,12 @@ public class ModScreenTests : IDisposable
 	// Moves through the grid to the selectable with the D-pad, then selects it.
 	internal static void Choose(Selectable target)
 	{
-		for (int i = 0; i < 30 && Current() != target; i++)
+		for (int i = 0; i < 30 && TestGame.Current() != target; i++)
 		{
-			Selectable c = Current();
+			Selectable c = TestGame.Current();
 			TestGame.Press(a => c.x != target.x ? (c.x < target.x ? a.ChangeSelectionRight : a.ChangeSelectionLeft) : (c.y < target.y ? a.ChangeSelectionDown : a.ChangeSelectionUp));
 		}
-		Assert.Same(target, Current());
+		Assert.Same(target, TestGame.Current());
 		TestGame.Press(a => a.Select);
 	}
 
@@ -129,7 +123,7 @@ public class ModScreenTests : IDisposable
 		Assert.Contains("Steam Workshop", warning.DescriptionText.text);
 		Choose(warning.EnableModsButton);
 		ModManagerMainMenuScreen menu = Screen<ModManagerMainMenuScreen>();
-		Assert.Same(menu.SteamWorkshopBrowserButton, Current());
+		Assert.Same(menu.SteamWorkshopBrowserButton, TestGame.Current());
 		Assert.Equal("Find and download mods created by the Steam community.", menu.DescriptionText.text);
 		TestGame.Press(a => a.ChangeSelectionDown);
 		Assert.Equal("View installed mods and quickly enable or disable them.", menu.DescriptionText.text);
@@ -140,8 +134,8 @@ public class ModScreenTests : IDisposable
 	public void ManageModsListsInstalledAndSubscribedModsByTitleWithPreviewsTogglesAndDownloads()
 	{
 		Directory.CreateDirectory(dir + "/mods/0");
-		File.WriteAllBytes(dir + "/mods/0/previewImage.png", Png);
-		File.WriteAllBytes(dir + "/ws.png", Png.Take(19).Concat(new byte[] { 8, 0, 0, 0, 2 }).ToArray());
+		File.WriteAllBytes(dir + "/mods/0/previewImage.png", TestGame.Png);
+		File.WriteAllBytes(dir + "/ws.png", TestGame.Png.Take(19).Concat(new byte[] { 8, 0, 0, 0, 2 }).ToArray());
 		Mod("ws/101", "Zeta");
 		string preview = "'preview':'" + dir + "/ws.png'";
 		Start(17, Item(101, "'installed':true,'folder':'ws/101'"), Item(102, "'downloading':true,'bytesDownloaded':3145728,'bytesTotal':10485760," + preview),
@@ -150,6 +144,9 @@ public class ModScreenTests : IDisposable
 		ManageModEntry[] entries = Entries(mods);
 		Assert.Equal("1-14 of 20", mods.Status.text);
 		Assert.Equal(new[] { "102", "103", "Mod 00", "Mod 01" }, entries.Take(4).Select(e => e.Title.text));
+		Selectable grid = mods.GetComponent<Selectable>();
+		Assert.Equal(4, grid.ChildRowLength);
+		Assert.Equal(new[] { entries[0].ToggleButton, entries[0].ViewDetailsButton, entries[7].ToggleButton, entries[7].ViewDetailsButton }, grid.Children.Take(4));
 		Assert.Equal(Color.black, entries[0].PreviewImage.color);
 		Player.RunFrames(20);
 		Assert.Equal(Color.white, entries[0].PreviewImage.color);
@@ -165,6 +162,9 @@ public class ModScreenTests : IDisposable
 
 		Choose(mods.NextButton);
 		Assert.Equal("15-20 of 20", mods.Status.text);
+		Assert.Equal(2, grid.ChildRowLength);
+		Assert.False(mods.NextButton.gameObject.activeSelf);
+		Assert.Same(mods.PrevButton, TestGame.Current());
 		Assert.Equal("Zeta", Entries(mods).Last().Title.text);
 		Choose(mods.PrevButton);
 		Assert.Equal("1-14 of 20", mods.Status.text);
@@ -241,23 +241,5 @@ public class ModScreenTests : IDisposable
 		Choose(Screen<ModManagerMainMenuScreen>().ReturnToGameButton);
 		Screen<ModLoadingScreen>();
 		BackInSetupRoom();
-	}
-
-	[Fact]
-	public void PagesHoldFourteenInTwoColumnsWhenMoreThanSevenElseOne()
-	{
-		Start(15);
-		ManageModsScreen mods = ToManageMods();
-		Selectable grid = mods.GetComponent<Selectable>();
-		ManageModEntry[] entries = Entries(mods);
-		Assert.Equal(4, grid.ChildRowLength);
-		Assert.Equal(new[] { entries[0].ToggleButton, entries[0].ViewDetailsButton, entries[7].ToggleButton, entries[7].ViewDetailsButton }, grid.Children.Take(4));
-		Assert.False(mods.PrevButton.gameObject.activeSelf);
-		Choose(mods.NextButton);
-		Assert.Equal("15-15 of 15", mods.Status.text);
-		Assert.Equal(2, grid.ChildRowLength);
-		Assert.Equal(new[] { "Mod 14" }, Entries(mods).Select(e => e.Title.text));
-		Assert.False(mods.NextButton.gameObject.activeSelf);
-		Assert.Same(mods.PrevButton, Current());
 	}
 }

@@ -61,14 +61,8 @@ public class ModTests : IDisposable
 	private static void Load(ModManager m)
 	{
 		bool done = false;
-		m.StartCoroutine(Then(m.CheckAndLoadMods(), () => done = true));
+		m.StartCoroutine(TestGame.Then(m.CheckAndLoadMods(), () => done = true));
 		Assert.True(Player.RunUntil(() => done, 1000));
-	}
-
-	private static IEnumerator Then(IEnumerator routine, Action then)
-	{
-		yield return routine;
-		then();
 	}
 
 	private int[] Widths(string manual)
@@ -83,7 +77,7 @@ public class ModTests : IDisposable
 	public void MetaDataListsEveryModFolderFromBothSources()
 	{
 		string good = Mod("mods/good", "good");
-		File.WriteAllBytes(good + "/previewImage.png", new byte[] { 0, 80, 78, 71, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 4, 0, 0, 0, 2 });
+		File.WriteAllBytes(good + "/previewImage.png", TestGame.Png);
 		string plain = Mod("mods/plain", "plain");
 		string broken = Path.GetDirectoryName(Write("mods/broken/modInfo.json", "{oops"));
 		Mod("ws/1001", "one");

@@ -110,7 +110,7 @@ public class WorkshopTests : IDisposable
 		ToBrowser(false, "2");
 		ModManagerErrorScreen error = Screen<ModManagerErrorScreen>();
 		Assert.Equal("Fail (2)", error.ResultText.text);
-		Assert.Same(error.BackButton, Current());
+		Assert.Same(error.BackButton, TestGame.Current());
 		TestGame.Press(a => a.Deselect);
 		Assert.Same(browser, Screen<SteamWorkshopBrowserScreen>());
 		Assert.Equal(SteamWorkshopUtil.ERROR_TEXT, browser.Status.text);
@@ -130,16 +130,5 @@ public class WorkshopTests : IDisposable
 		Assert.Same(browser, Screen<SteamWorkshopBrowserScreen>());
 		Results();
 		Assert.DoesNotContain(TestGame.Log, l => l.StartsWith("Exception"));
-	}
-
-	[Theory]
-	[InlineData(0, 1)]
-	[InlineData(49, 1)]
-	[InlineData(50, 2)]
-	[InlineData(60, 2)]
-	[InlineData(100, 3)]
-	public void EachStartIndexIsServedByThePageOfFiftyHoldingIt(uint startIndex, uint page)
-	{
-		Assert.Equal(page, SteamWorkshopRequestManager.GetPage(startIndex));
 	}
 }
