@@ -1,8 +1,10 @@
 using System;
 using UnityEngine;
 
-// The game's hand controller: device scripts (SteamVR, Touch) feed it presses and velocities and
-// answer its axis, button and haptic requests through the three delegates.
+/// <summary>
+/// The game's hand controller: device scripts (SteamVR, Touch) feed it presses and velocities and
+/// answer its axis, button and haptic requests through the three delegates.
+/// </summary>
 public class KTTrackedController : MonoBehaviour
 {
 	public enum HapticType

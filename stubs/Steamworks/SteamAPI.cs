@@ -13,9 +13,9 @@ namespace Steamworks
 		public const string CatalogueVariable = "STEAM_CATALOGUE";
 
 		internal static Catalogue Catalogue;
-		static ulong lastCall;
-		static readonly Dictionary<ulong, object> results = new Dictionary<ulong, object>();
-		static readonly Dictionary<ulong, Action<object>> listeners = new Dictionary<ulong, Action<object>>();
+		private static ulong lastCall;
+		private static readonly Dictionary<ulong, object> results = new Dictionary<ulong, object>();
+		private static readonly Dictionary<ulong, Action<object>> listeners = new Dictionary<ulong, Action<object>>();
 
 		// Steam runs only when the catalogue file exists.
 		public static bool Init()
@@ -88,8 +88,8 @@ namespace Steamworks
 	{
 		public delegate void APIDispatchDelegate(T param, bool bIOFailure);
 
-		APIDispatchDelegate func;
-		SteamAPICall_t call;
+		private APIDispatchDelegate func;
+		private SteamAPICall_t call;
 
 		public CallResult(APIDispatchDelegate func)
 		{

@@ -5,16 +5,16 @@ using UnityEngine;
 
 public class SteamManager : MonoBehaviour
 {
-	static SteamManager instance;
+	private static SteamManager instance;
 
-	bool initialized;
+	private bool initialized;
 
 	public static bool Initialized
 	{
 		get { return instance != null && instance.initialized; }
 	}
 
-	void Awake()
+	private void Awake()
 	{
 		if (instance != null)
 		{
@@ -27,7 +27,7 @@ public class SteamManager : MonoBehaviour
 		Debug.Log(initialized ? "[Steamworks] Steam is running." : "[Steamworks] SteamAPI.Init() failed: Steam is not running.");
 	}
 
-	void Update()
+	private void Update()
 	{
 		if (initialized)
 		{
@@ -35,7 +35,7 @@ public class SteamManager : MonoBehaviour
 		}
 	}
 
-	void OnDestroy()
+	private void OnDestroy()
 	{
 		if (instance == this)
 		{

@@ -11,7 +11,7 @@ namespace Steamworks
 	{
 		public const int kNumUGCResultsPerPage = 50;
 
-		class Query
+		private class Query
 		{
 			public Func<List<CatalogueItem>> Source;
 			public uint Page;
@@ -21,8 +21,8 @@ namespace Steamworks
 			public List<CatalogueItem> Results = new List<CatalogueItem>();
 		}
 
-		static ulong lastQuery;
-		static readonly Dictionary<ulong, Query> queries = new Dictionary<ulong, Query>();
+		private static ulong lastQuery;
+		private static readonly Dictionary<ulong, Query> queries = new Dictionary<ulong, Query>();
 
 		public static uint GetItemState(PublishedFileId_t nPublishedFileID)
 		{
@@ -32,10 +32,22 @@ namespace Steamworks
 				return 0;
 			}
 			EItemState state = EItemState.k_EItemStateNone;
-			if (item.Subscribed) state |= EItemState.k_EItemStateSubscribed;
-			if (item.Installed) state |= EItemState.k_EItemStateInstalled;
-			if (item.Downloading) state |= EItemState.k_EItemStateDownloading;
-			if (item.DownloadPending) state |= EItemState.k_EItemStateDownloadPending;
+			if (item.Subscribed)
+			{
+				state |= EItemState.k_EItemStateSubscribed;
+			}
+			if (item.Installed)
+			{
+				state |= EItemState.k_EItemStateInstalled;
+			}
+			if (item.Downloading)
+			{
+				state |= EItemState.k_EItemStateDownloading;
+			}
+			if (item.DownloadPending)
+			{
+				state |= EItemState.k_EItemStateDownloadPending;
+			}
 			return (uint)state;
 		}
 
@@ -49,7 +61,10 @@ namespace Steamworks
 			uint n = 0;
 			foreach (CatalogueItem item in SteamAPI.Catalogue.Items.Where(i => i.Subscribed))
 			{
-				if (n == cMaxEntries || n == pvecPublishedFileID.Length) break;
+				if (n == cMaxEntries || n == pvecPublishedFileID.Length)
+				{
+					break;
+				}
 				pvecPublishedFileID[n++] = new PublishedFileId_t(item.Id);
 			}
 			return n;
@@ -216,24 +231,24 @@ namespace Steamworks
 			return queries.Remove(handle.m_UGCQueryHandle);
 		}
 
-		static UGCQueryHandle_t NewQuery(uint page, Func<List<CatalogueItem>> source)
+		private static UGCQueryHandle_t NewQuery(uint page, Func<List<CatalogueItem>> source)
 		{
 			queries[++lastQuery] = new Query { Page = page, Source = source };
 			return new UGCQueryHandle_t(lastQuery);
 		}
 
-		static IEnumerable<CatalogueItem> OfType(EUGCMatchingUGCType type)
+		private static IEnumerable<CatalogueItem> OfType(EUGCMatchingUGCType type)
 		{
 			return SteamAPI.Catalogue.Items.Where(i => i.Collection == (type == EUGCMatchingUGCType.k_EUGCMatchingUGCType_Collections));
 		}
 
-		static CatalogueItem Result(UGCQueryHandle_t handle, uint index)
+		private static CatalogueItem Result(UGCQueryHandle_t handle, uint index)
 		{
 			Query query;
 			return queries.TryGetValue(handle.m_UGCQueryHandle, out query) && index < query.Results.Count ? query.Results[(int)index] : null;
 		}
 
-		static EResult Found(CatalogueItem item)
+		private static EResult Found(CatalogueItem item)
 		{
 			return item == null ? EResult.k_EResultFileNotFound : EResult.k_EResultOK;
 		}
