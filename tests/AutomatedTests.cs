@@ -63,6 +63,15 @@ public class AutomatedTests : IDisposable
 	}
 
 	[Fact]
+	public void ATitleStillShowingAfterThirtySecondsEndsTheRunWithAReport()
+	{
+		TestGame.Start("-automatedtests", "ProfilerTestFixture");
+		LoadingOverlay.Instance.Show();
+		Assert.Empty(ReportedCases());
+		Assert.Contains("Exception: Exception: Something is taking too long! Abort!", TestGame.Log);
+	}
+
+	[Fact]
 	public void ADetonatedRoundFailsTheFixturesRoundResultCheck()
 	{
 		Bomb bomb = StartUntilBomb("ProfilerTestFixture");

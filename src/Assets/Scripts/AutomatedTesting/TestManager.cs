@@ -61,7 +61,10 @@ namespace Assets.Scripts.AutomatedTesting
 		protected Type currentTestFixture;
 		protected TestCase currentTestCase;
 
-		protected TestSuiteReport fullReport;
+		protected TestSuiteReport fullReport = new TestSuiteReport()
+		{
+			Name = "All Test Fixtures"
+		};
 
 		private void Awake()
 		{
@@ -127,7 +130,9 @@ namespace Assets.Scripts.AutomatedTesting
 					// Maybe the game is hanging? Bail
 					logger.ErrorFormat("Started waiting for title screen skip at {0} and it is now {1}. Aborting!", startTime, Time.realtimeSinceStartup);
 					// This throw happens inside the yielded coroutine before the try block in
-					// Start, so it is not caught there.
+					// Start, so it is not caught there: the report is written and the game exits
+					// here.
+					Finish();
 					throw new Exception("Something is taking too long! Abort!");
 				}
 			}
