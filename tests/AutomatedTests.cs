@@ -16,10 +16,10 @@ public class AutomatedTests : IDisposable
 		data.Dispose();
 	}
 
-	/// <summary>Starts the game with -automatedtests for the fixture, runs frames until the freeplay bomb is in play.</summary>
-	private static Bomb StartUntilBomb(string fixture)
+	/// <summary>Starts the game with -automatedtests for the fixture (and options), runs frames until the freeplay bomb is in play.</summary>
+	private static Bomb StartUntilBomb(params string[] fixtureAndOptions)
 	{
-		TestGame.Start("-automatedtests", fixture);
+		TestGame.Start(new[] { "-automatedtests" }.Concat(fixtureAndOptions).ToArray());
 		Assert.True(Player.RunUntil(() => SceneManager.Instance != null && SceneManager.Instance.CurrentState == SceneManager.State.Gameplay && SceneManager.Instance.GameplayState.Mission.ID == "freeplay", 6000));
 		return SceneManager.Instance.GameplayState.Bomb;
 	}
@@ -72,9 +72,9 @@ public class AutomatedTests : IDisposable
 	}
 
 	[Fact]
-	public void ADetonatedRoundFailsTheFixturesRoundResultCheck()
+	public void ADetonatedRoundFailsTheFixturesRoundResultCheckWhileProfiling()
 	{
-		Bomb bomb = StartUntilBomb("ProfilerTestFixture");
+		Bomb bomb = StartUntilBomb("ProfilerTestFixture", "-captureprofilerdata");
 		ModulePuzzle puzzle = bomb.BombComponents[0].GetComponent<ModulePuzzle>();
 		Selectable wrong = puzzle.Buttons.First(b => b != puzzle.RightButton);
 		wrong.HandleInteract();
@@ -87,5 +87,18 @@ public class AutomatedTests : IDisposable
 		Assert.Contains(TestGame.Log, l => l.StartsWith("Error: ") && l.EndsWith("RoundResult check failed. Expected: Defused Actual: Exploded"));
 		Assert.Equal(GameResultEnum.Exploded, RecordManager.Instance.GetCurrentRecord().Result);
 		Assert.Equal(3, RecordManager.Instance.GetCurrentRecord().Strikes.Count(s => s != null));
+	}
+
+	[Fact]
+	public void ACaseFailingMidMoveWhileProfilingEndsTheCaptureAndTurnsLoggingBackOn()
+	{
+		Bomb bomb = StartUntilBomb("ProfilerTestFixture", "-captureprofilerdata");
+		Assert.True(Player.RunUntil(() => KTInputManager.Instance.Actions.RotateLeft.IsPressed, 600));
+		ModulePuzzle puzzle = bomb.BombComponents[0].GetComponent<ModulePuzzle>();
+		Selectable wrong = puzzle.Buttons.First(b => b != puzzle.RightButton);
+		Enumerable.Range(0, 3).ToList().ForEach(i => wrong.HandleInteract());
+		Assert.StartsWith("NullReferenceException", (string)Assert.Single(ReportedCases()).Element("failure").Attribute("message"));
+		Assert.False(UnityEngine.Profiling.Profiler.enabled);
+		Assert.Contains(TestGame.Log, l => l.EndsWith("Automated testing complete. Exiting game."));
 	}
 }

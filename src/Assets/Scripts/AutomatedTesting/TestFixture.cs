@@ -108,9 +108,10 @@ namespace Assets.Scripts.AutomatedTesting
 			// Run test case
 			if (TestManager.Instance.CaptureProfilerData)
 			{
-				// Profiling switches all log4net output off so logging does not distort the
-				// captured data; it is switched back on afterwards.
-				log4net.LogManager.GetRepository().Threshold = log4net.LogManager.GetRepository().LevelMap["OFF"];
+				// Profiling switches log4net output below errors off so logging does not distort
+				// the captured data, while a failed check still fails the test; it is switched
+				// back on afterwards, or when the test fails.
+				log4net.LogManager.GetRepository().Threshold = log4net.LogManager.GetRepository().LevelMap["ERROR"];
 				profilerDataRecorder.StartRecordingProfilerData(testCase.MethodInfo.Name);
 			}
 			currentStateName = (SceneManager.Instance == null) ? "null" : SceneManager.Instance.CurrentState.ToString();
@@ -161,6 +162,11 @@ namespace Assets.Scripts.AutomatedTesting
 		/// </summary>
 		public void Fail(string logMessage, string stackTrace, LogType logType)
 		{
+			if (TestManager.Instance.CaptureProfilerData)
+			{
+				profilerDataRecorder.EndRecordingProfilerData();
+				log4net.LogManager.GetRepository().Threshold = log4net.LogManager.GetRepository().LevelMap["ALL"];
+			}
 			logger.DebugFormat("Test {0} failed. Destroying TestFixture.", report.Name);
 			report.Result = TestReport.ResultEnum.Failure;
 			report.ErrorMessage = logMessage;
