@@ -128,14 +128,12 @@ public class ButtonCallout : MonoBehaviour
 					}
 					// Only the first binding that matches the device is shown; the others are
 					// ignored.
-					break;
+					return;
 				}
 			}
 		}
-		else
-		{
-			SetAsText("UNBOUND (" + action.Name + ")");
-		}
+		// No bindings, or none for the active device.
+		SetAsText("UNBOUND (" + action.Name + ")");
 	}
 
 	/// <summary>
@@ -310,8 +308,8 @@ public class ButtonCallout : MonoBehaviour
 		Vector3 zero = Vector3.zero;
 		if(Icon.gameObject.activeSelf)
 		{
+			// Renderer bounds are already in world space; the text's bounds are its mesh's own.
 			zero = Icon.GetComponent<MeshRenderer>().bounds.size;
-			zero.Scale(Icon.transform.lossyScale);
 		}
 		else if(FallbackText.gameObject.activeSelf)
 		{

@@ -37,6 +37,11 @@ public class InputTests
 		Assert.Equal("Action Jump not found", callout.FallbackText.text);
 		callout.SetPlayerActionSet(null);
 		Assert.Equal("No ActionSet Configured", callout.FallbackText.text);
+		DefuserActions keysOnly = new DefuserActions { Device = new KTVirtualGamepadDevice() };
+		keysOnly.Deselect.AddDefaultBinding(Key.Escape);
+		callout.PlayerAction = "Deselect";
+		callout.SetPlayerActionSet(keysOnly);
+		Assert.Equal("UNBOUND (Deselect)", callout.FallbackText.text);
 	}
 
 	[Fact]
