@@ -40,6 +40,11 @@ public class KTSteamVRControllerList : MonoBehaviour {
 					{
 						var otherController = trackedControllers[ j ].GetComponent<KTSteamVRController>();
 						var otherTop = otherController.ControllerTop;
+						// A controller without a top is passed over, as it is in the outer loop.
+						if( otherTop == null )
+						{
+							continue;
+						}
 						
 						// Every top needs a child named "Center"; otherwise Find returns null and
 						// this line throws.

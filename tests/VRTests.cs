@@ -129,6 +129,11 @@ public class VRTests
 		Material top = controllers[0].ControllerTop.GetComponent<Renderer>().sharedMaterial;
 		Assert.Equal(0.05f, top.color.a, 4);
 		Assert.Equal(0.5f, top.GetColor("_RimColor").r, 4);
+		GameObject otherTop = controllers[1].ControllerTop;
+		controllers[1].ControllerTop = null;
+		Player.Frame();
+		Assert.Equal(0f, top.color.a);
+		controllers[1].ControllerTop = otherTop;
 
 		controllers[1].transform.localPosition = new Vector3(0f, 0f, 1f);
 		Player.Frame();
