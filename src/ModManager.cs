@@ -381,8 +381,15 @@ public class ModManager : MonoBehaviour
 			}
 			UpdateLoadingStatus("Building manual", null);
 			BuildManual();
-			// Preview textures are only needed while browsing, so they are dropped after each load
-			// pass and read again on demand.
+			// Preview textures are only needed while browsing, so they are destroyed after each load
+			// pass and read again on demand; the placeholder is kept.
+			foreach (Texture2D texture in localPreviewImageCache.Values)
+			{
+				if (texture != PlaceHolderTexture)
+				{
+					UnityEngine.Object.Destroy(texture);
+				}
+			}
 			localPreviewImageCache.Clear();
 			UpdateLoadingStatus("Mod loading complete.", null);
 			AbstractServices.Instance.OnAllModsLoadComplete();

@@ -247,8 +247,8 @@ namespace Assets.Scripts.AutomatedTesting
 		{
 			currentTestFixture = fixtureType;
 			logger.DebugFormat("Running TestFixture: {0}", fixtureType.Name);
-			// This fixture instance is used only to list cases and is never destroyed; each case
-			// runs on its own new instance.
+			// This fixture instance is used only to list cases and is destroyed once they are
+			// listed; each case runs on its own new instance.
 			this.testCases.Clear();
 
 			// Instantiate TestFixture object
@@ -258,6 +258,7 @@ namespace Assets.Scripts.AutomatedTesting
 
 			// Load the test cases
 			List<TestCase> testCases = tf.GetTestCases();
+			DestroyImmediate(testFixtureGameObject);
 			foreach (TestCase testCase in testCases)
 			{
 				this.testCases.Enqueue(testCase);
