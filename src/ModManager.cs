@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using log4net;
-using PdfFileReader = PdfSharp.Pdf.IO.PdfReader;
 using PdfSharp.Pdf.IO;
 using Newtonsoft.Json;
 using Assets.Scripts.BombBinder;
@@ -89,9 +88,9 @@ public class ModManager : MonoBehaviour
 		logger.Info("EnableMods");
 		ReloadModMetaData();
 		// The event fires only when the flag actually changes, not on every call.
-		bool flag = modsEnabled;
+		bool wasEnabled = modsEnabled;
 		modsEnabled = true;
-		if (flag != modsEnabled && GameEvents.OnModsEnabled != null)
+		if (wasEnabled != modsEnabled && GameEvents.OnModsEnabled != null)
 		{
 			GameEvents.OnModsEnabled(modsEnabled);
 		}
@@ -100,9 +99,9 @@ public class ModManager : MonoBehaviour
 	public void DisableMods()
 	{
 		logger.Info("DisableMods");
-		bool flag = modsEnabled;
+		bool wasEnabled = modsEnabled;
 		modsEnabled = false;
-		if (flag != modsEnabled && GameEvents.OnModsEnabled != null)
+		if (wasEnabled != modsEnabled && GameEvents.OnModsEnabled != null)
 		{
 			GameEvents.OnModsEnabled(modsEnabled);
 		}
@@ -124,17 +123,17 @@ public class ModManager : MonoBehaviour
 		InstalledModInfos.Clear();
 		// The service source may be Invalid; GetAllModPathsFromSource then returns an empty list,
 		// so nothing is added for it.
-		foreach (ModInfo.ModSourceEnum item in new List<ModInfo.ModSourceEnum>
+		foreach (ModInfo.ModSourceEnum source in new List<ModInfo.ModSourceEnum>
 		{
 			ModInfo.ModSourceEnum.Local,
 			AbstractServices.Instance.GetModSource()
 		})
 		{
-			foreach (string allModPathsFromSource in GetAllModPathsFromSource(item))
+			foreach (string modPath in GetAllModPathsFromSource(source))
 			{
 				// Dictionary.Add throws if the same path comes from both sources or appears twice,
 				// which aborts the whole reload.
-				InstalledModInfos.Add(allModPathsFromSource, GetModInfoFromPath(allModPathsFromSource, item));
+				InstalledModInfos.Add(modPath, GetModInfoFromPath(modPath, source));
 			}
 		}
 		logger.InfoFormat("Mod meta-data load complete. {0} mods installed.", InstalledModInfos.Count);
@@ -147,11 +146,11 @@ public class ModManager : MonoBehaviour
 
 	protected ModInfo GetModInfoFromPath(string path, ModInfo.ModSourceEnum source)
 	{
-		string path2 = Path.Combine(path, "modInfo.json");
+		string modInfoPath = Path.Combine(path, "modInfo.json");
 		ModInfo modInfo;
 		try
 		{
-			modInfo = JsonConvert.DeserializeObject<ModInfo>(File.ReadAllText(path2));
+			modInfo = JsonConvert.DeserializeObject<ModInfo>(File.ReadAllText(modInfoPath));
 		}
 		catch (Exception ex)
 		{
@@ -175,8 +174,7 @@ public class ModManager : MonoBehaviour
 				break;
 			}
 			ulong fileID;
-			bool flag = ulong.TryParse(Path.GetFileNameWithoutExtension(path), out fileID);
-			if (flag)
+			if (ulong.TryParse(Path.GetFileNameWithoutExtension(path), out fileID))
 			{
 				ModInfo cachedModInfo = SteamWorkshopRequestManager.Instance.GetCachedModInfo(fileID);
 				if (cachedModInfo != null)
@@ -204,8 +202,7 @@ public class ModManager : MonoBehaviour
 		}
 		case ModInfo.ModSourceEnum.Local:
 		{
-			string str = Path.Combine(path, "previewImage.png");
-			modInfo.PreviewTextureURL = str;
+			modInfo.PreviewTextureURL = Path.Combine(path, "previewImage.png");
 			// A size already present in modInfo.json is trusted and the folder scan is skipped.
 			if (modInfo.FilesizeInBytes == 0)
 			{
@@ -214,12 +211,12 @@ public class ModManager : MonoBehaviour
 					DirectoryInfo directoryInfo = new DirectoryInfo(path);
 					// Sums every file under the folder; the int cast wraps for folders over about
 					// 2 GB.
-					modInfo.FilesizeInBytes = (int)(from @file in directoryInfo.GetFiles("*.*", SearchOption.AllDirectories)
-						select @file.Length).Sum();
+					modInfo.FilesizeInBytes = (int)(from file in directoryInfo.GetFiles("*.*", SearchOption.AllDirectories)
+						select file.Length).Sum();
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					logger.WarnFormat("Failed to calculate directory size for local mod: {0}", ex2.Message);
+					logger.WarnFormat("Failed to calculate directory size for local mod: {0}", ex.Message);
 				}
 			}
 			break;
@@ -236,27 +233,27 @@ public class ModManager : MonoBehaviour
 		{
 			return localPreviewImageCache[modInfo.ID];
 		}
-		Texture2D texture2D = null;
+		Texture2D texture = null;
 		try
 		{
 			if (File.Exists(modInfo.PreviewTextureURL))
 			{
 				// The 2x2 size is a placeholder; LoadImage resizes the texture to the image.
-				texture2D = new Texture2D(2, 2);
-				texture2D.LoadImage(File.ReadAllBytes(modInfo.PreviewTextureURL));
-				texture2D.name = "local_preview_" + modInfo.ID;
+				texture = new Texture2D(2, 2);
+				texture.LoadImage(File.ReadAllBytes(modInfo.PreviewTextureURL));
+				texture.name = "local_preview_" + modInfo.ID;
 			}
 		}
 		catch (Exception ex)
 		{
 			logger.WarnFormat("Failed to read previewImage.png from path \"{0}\": {1}", modInfo.PreviewTextureURL, ex.Message);
 		}
-		if (texture2D == null)
+		if (texture == null)
 		{
-			texture2D = PlaceHolderTexture;
+			texture = PlaceHolderTexture;
 		}
-		localPreviewImageCache.Add(modInfo.ID, texture2D);
-		return texture2D;
+		localPreviewImageCache.Add(modInfo.ID, texture);
+		return texture;
 	}
 
 	public List<string> GetAllModPathsFromSource(ModInfo.ModSourceEnum source)
@@ -401,9 +398,9 @@ public class ModManager : MonoBehaviour
 	{
 		foreach (ModService modService in mod.GetModObjects<ModService>())
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(modService).gameObject;
-			gameObject.transform.parent = base.transform;
-			mod.AddServiceObject(gameObject);
+			GameObject serviceObject = UnityEngine.Object.Instantiate(modService).gameObject;
+			serviceObject.transform.parent = transform;
+			mod.AddServiceObject(serviceObject);
 		}
 		foreach (KMBombModule bombModule in mod.GetModObjects<KMBombModule>())
 		{
@@ -419,13 +416,13 @@ public class ModManager : MonoBehaviour
 		}
 		foreach (KMNeedyModule needyModule in mod.GetModObjects<KMNeedyModule>())
 		{
-			string moduleType2 = needyModule.ModuleType;
-			if (!loadedBombComponents.ContainsKey(moduleType2))
+			string moduleType = needyModule.ModuleType;
+			if (!loadedBombComponents.ContainsKey(moduleType))
 			{
-				loadedBombComponents.Add(moduleType2, needyModule.GetComponent<BombComponent>());
+				loadedBombComponents.Add(moduleType, needyModule.GetComponent<BombComponent>());
 				continue;
 			}
-			logger.WarnFormat("Duplicate mod needy module with ID \"{0}\" found! Skipping.", moduleType2);
+			logger.WarnFormat("Duplicate mod needy module with ID \"{0}\" found! Skipping.", moduleType);
 		}
 	}
 
@@ -450,72 +447,72 @@ public class ModManager : MonoBehaviour
 		// manuals follow, then pages 16-19, then needy manuals, then the rest from page 20 on,
 		// then appendices. A base PDF with fewer than 20 pages makes the indexers throw, and the
 		// catch below skips writing both manuals.
-		int num = 16;
-		int num2 = 20;
-		string text = Application.persistentDataPath + "/Manual";
-		string path = text + "/Manual.pdf";
-		string path2 = text + "/ModsOnlyManual.pdf";
-		if (!Directory.Exists(text))
+		int firstNeedyModulePage = 16;
+		int firstAppendixPage = 20;
+		string manualFolder = Application.persistentDataPath + "/Manual";
+		string manualPath = manualFolder + "/Manual.pdf";
+		string modsOnlyManualPath = manualFolder + "/ModsOnlyManual.pdf";
+		if (!Directory.Exists(manualFolder))
 		{
-			Directory.CreateDirectory(text);
+			Directory.CreateDirectory(manualFolder);
 		}
-		Stream value = new MemoryStream(Resources.Load<TextAsset>("PC/Manual/Bomb-Defusal-Manual_1").bytes);
+		Stream baseManualStream = new MemoryStream(Resources.Load<TextAsset>("PC/Manual/Bomb-Defusal-Manual_1").bytes);
 		try
 		{
-			using (PdfSharp.Pdf.PdfDocument pdfDocument = new PdfSharp.Pdf.PdfDocument())
+			using (PdfSharp.Pdf.PdfDocument manual = new PdfSharp.Pdf.PdfDocument())
 			{
 				using (PdfSharp.Pdf.PdfDocument onlyMods = new PdfSharp.Pdf.PdfDocument())
 				{
-					using (PdfSharp.Pdf.PdfDocument outputDocument = PdfFileReader.Open(value, PdfDocumentOpenMode.Import))
+					using (PdfSharp.Pdf.PdfDocument baseManual = PdfReader.Open(baseManualStream, PdfDocumentOpenMode.Import))
 					{
-						for (int i = 0; i < num; i++)
+						for (int i = 0; i < firstNeedyModulePage; i++)
 						{
-							pdfDocument.AddPage(outputDocument.Pages[i]);
+							manual.AddPage(baseManual.Pages[i]);
 						}
-						foreach (string allModuleManual in GetAllModuleManuals())
+						foreach (string moduleManualPath in GetAllModuleManuals())
 						{
-							using (PdfSharp.Pdf.PdfDocument pdfDocument2 = PdfFileReader.Open(allModuleManual, PdfDocumentOpenMode.Import))
+							using (PdfSharp.Pdf.PdfDocument moduleManual = PdfReader.Open(moduleManualPath, PdfDocumentOpenMode.Import))
 							{
-								for (int j = 0; j < pdfDocument2.PageCount; j++)
+								for (int j = 0; j < moduleManual.PageCount; j++)
 								{
-									pdfDocument.AddPage(pdfDocument2.Pages[j]);
-									onlyMods.AddPage(pdfDocument2.Pages[j]);
+									manual.AddPage(moduleManual.Pages[j]);
+									onlyMods.AddPage(moduleManual.Pages[j]);
 								}
 							}
 						}
-						for (int k = num; k < num2; k++)
+						for (int k = firstNeedyModulePage; k < firstAppendixPage; k++)
 						{
-							pdfDocument.AddPage(outputDocument.Pages[k]);
+							manual.AddPage(baseManual.Pages[k]);
 						}
-						foreach (string allNeedyModuleManual in GetAllNeedyModuleManuals())
+						foreach (string needyModuleManualPath in GetAllNeedyModuleManuals())
 						{
-							using (PdfSharp.Pdf.PdfDocument pdfDocument3 = PdfFileReader.Open(allNeedyModuleManual, PdfDocumentOpenMode.Import))
+							using (PdfSharp.Pdf.PdfDocument needyModuleManual = PdfReader.Open(needyModuleManualPath, PdfDocumentOpenMode.Import))
 							{
-								for (int l = 0; l < pdfDocument3.PageCount; l++)
+								for (int l = 0; l < needyModuleManual.PageCount; l++)
 								{
-									pdfDocument.AddPage(pdfDocument3.Pages[l]);
-									onlyMods.AddPage(pdfDocument3.Pages[l]);
+									manual.AddPage(needyModuleManual.Pages[l]);
+									onlyMods.AddPage(needyModuleManual.Pages[l]);
 								}
 							}
 						}
-						for (int m = num2; m < outputDocument.Pages.Count; m++)
+						for (int m = firstAppendixPage; m < baseManual.Pages.Count; m++)
 						{
-							pdfDocument.AddPage(outputDocument.Pages[m]);
+							manual.AddPage(baseManual.Pages[m]);
 						}
-						foreach (string allAppendixManual in GetAllAppendixManuals())
+						foreach (string appendixManualPath in GetAllAppendixManuals())
 						{
-							using (PdfSharp.Pdf.PdfDocument pdfDocument4 = PdfFileReader.Open(allAppendixManual, PdfDocumentOpenMode.Import))
+							using (PdfSharp.Pdf.PdfDocument appendixManual = PdfReader.Open(appendixManualPath, PdfDocumentOpenMode.Import))
 							{
-								for (int n = 0; n < pdfDocument4.PageCount; n++)
+								for (int n = 0; n < appendixManual.PageCount; n++)
 								{
-									pdfDocument.AddPage(pdfDocument4.Pages[n]);
-									onlyMods.AddPage(pdfDocument4.Pages[n]);
+									manual.AddPage(appendixManual.Pages[n]);
+									onlyMods.AddPage(appendixManual.Pages[n]);
 								}
 							}
 						}
 					}
-					pdfDocument.Save(path);
-					onlyMods.Save(path2);
+					manual.Save(manualPath);
+					onlyMods.Save(modsOnlyManualPath);
 				}
 			}
 		}
@@ -530,9 +527,9 @@ public class ModManager : MonoBehaviour
 	protected List<string> GetAllModuleManuals()
 	{
 		List<string> list = new List<string>();
-		foreach (Mod value in loadedMods.Values)
+		foreach (Mod mod in loadedMods.Values)
 		{
-			list.AddRange(value.ModuleManualPaths);
+			list.AddRange(mod.ModuleManualPaths);
 		}
 		return list;
 	}
@@ -540,9 +537,9 @@ public class ModManager : MonoBehaviour
 	protected List<string> GetAllNeedyModuleManuals()
 	{
 		List<string> list = new List<string>();
-		foreach (Mod value in loadedMods.Values)
+		foreach (Mod mod in loadedMods.Values)
 		{
-			list.AddRange(value.NeedyModuleManualPaths);
+			list.AddRange(mod.NeedyModuleManualPaths);
 		}
 		return list;
 	}
@@ -550,9 +547,9 @@ public class ModManager : MonoBehaviour
 	protected List<string> GetAllAppendixManuals()
 	{
 		List<string> list = new List<string>();
-		foreach (Mod value in loadedMods.Values)
+		foreach (Mod mod in loadedMods.Values)
 		{
-			list.AddRange(value.AppendixManualPaths);
+			list.AddRange(mod.AppendixManualPaths);
 		}
 		return list;
 	}
@@ -579,11 +576,11 @@ public class ModManager : MonoBehaviour
 	public List<BombComponent> GetSolvableBombModules()
 	{
 		List<BombComponent> list = new List<BombComponent>();
-		foreach (BombComponent value in loadedBombComponents.Values)
+		foreach (BombComponent bombComponent in loadedBombComponents.Values)
 		{
-			if (value.GetComponent<KMNeedyModule>() == null)
+			if (bombComponent.GetComponent<KMNeedyModule>() == null)
 			{
-				list.Add(value);
+				list.Add(bombComponent);
 			}
 		}
 		return list;
@@ -592,9 +589,9 @@ public class ModManager : MonoBehaviour
 	public List<NeedyComponent> GetNeedyModules()
 	{
 		List<NeedyComponent> list = new List<NeedyComponent>();
-		foreach (BombComponent value in loadedBombComponents.Values)
+		foreach (BombComponent bombComponent in loadedBombComponents.Values)
 		{
-			NeedyComponent needyComponent = value as NeedyComponent;
+			NeedyComponent needyComponent = bombComponent as NeedyComponent;
 			if (needyComponent != null)
 			{
 				list.Add(needyComponent);
@@ -606,11 +603,10 @@ public class ModManager : MonoBehaviour
 	public List<Bomb> GetBombs()
 	{
 		List<Bomb> list = new List<Bomb>();
-		foreach (KMBomb allModObject in GetAllModObjects<KMBomb>())
+		foreach (KMBomb modBomb in GetAllModObjects<KMBomb>())
 		{
 			// ModBomb is attached on first request to the mod's own bomb object.
-			Bomb item = (ModBomb)GetComponent(allModObject.gameObject, typeof(ModBomb));
-			list.Add(item);
+			list.Add((ModBomb)GetComponent(modBomb.gameObject, typeof(ModBomb)));
 		}
 		return list;
 	}
@@ -618,10 +614,9 @@ public class ModManager : MonoBehaviour
 	public List<Widget> GetWidgets()
 	{
 		List<Widget> list = new List<Widget>();
-		foreach (KMWidget allModObject in GetAllModObjects<KMWidget>())
+		foreach (KMWidget modWidget in GetAllModObjects<KMWidget>())
 		{
-			Widget item = (ModWidget)GetComponent(allModObject.gameObject, typeof(ModWidget));
-			list.Add(item);
+			list.Add((ModWidget)GetComponent(modWidget.gameObject, typeof(ModWidget)));
 		}
 		return list;
 	}
@@ -629,10 +624,10 @@ public class ModManager : MonoBehaviour
 	public List<GameplayRoom> GetGameplayRooms()
 	{
 		List<GameplayRoom> list = new List<GameplayRoom>();
-		foreach (ModGameplayRoom allModObject in GetAllModObjects<ModGameplayRoom>())
+		foreach (ModGameplayRoom gameplayRoom in GetAllModObjects<ModGameplayRoom>())
 		{
-			allModObject.CopySettingsFromProxy();
-			list.Add(allModObject);
+			gameplayRoom.CopySettingsFromProxy();
+			list.Add(gameplayRoom);
 		}
 		return list;
 	}
@@ -640,10 +635,10 @@ public class ModManager : MonoBehaviour
 	public List<SetupRoom> GetSetupRooms()
 	{
 		List<SetupRoom> list = new List<SetupRoom>();
-		foreach (ModSetupRoom allModObject in GetAllModObjects<ModSetupRoom>())
+		foreach (ModSetupRoom setupRoom in GetAllModObjects<ModSetupRoom>())
 		{
-			allModObject.CopySettingsFromProxy();
-			list.Add(allModObject);
+			setupRoom.CopySettingsFromProxy();
+			list.Add(setupRoom);
 		}
 		return list;
 	}
@@ -651,11 +646,11 @@ public class ModManager : MonoBehaviour
 	public List<ModHoldable> GetSetupRoomHoldables()
 	{
 		List<ModHoldable> list = new List<ModHoldable>();
-		foreach (ModHoldable allModObject in GetAllModObjects<ModHoldable>())
+		foreach (ModHoldable holdable in GetAllModObjects<ModHoldable>())
 		{
-			if (allModObject.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.ClipboardOnly || allModObject.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.ClipboardAndGameplay)
+			if (holdable.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.ClipboardOnly || holdable.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.ClipboardAndGameplay)
 			{
-				list.Add(allModObject);
+				list.Add(holdable);
 			}
 		}
 		return list;
@@ -664,11 +659,11 @@ public class ModManager : MonoBehaviour
 	public List<ModHoldable> GetGameplayRoomHoldables()
 	{
 		List<ModHoldable> list = new List<ModHoldable>();
-		foreach (ModHoldable allModObject in GetAllModObjects<ModHoldable>())
+		foreach (ModHoldable holdable in GetAllModObjects<ModHoldable>())
 		{
-			if (allModObject.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.GameplayOnly || allModObject.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.ClipboardAndGameplay)
+			if (holdable.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.GameplayOnly || holdable.GetComponent<KMHoldable>().HoldableAvailability == KMHoldable.HoldableAvailabilityEnum.ClipboardAndGameplay)
 			{
-				list.Add(allModObject);
+				list.Add(holdable);
 			}
 		}
 		return list;
@@ -690,9 +685,9 @@ public class ModManager : MonoBehaviour
 	protected List<T> GetAllModObjects<T>()
 	{
 		List<T> list = new List<T>();
-		foreach (Mod value in loadedMods.Values)
+		foreach (Mod mod in loadedMods.Values)
 		{
-			list.AddRange(value.GetModObjects<T>());
+			list.AddRange(mod.GetModObjects<T>());
 		}
 		return list;
 	}
@@ -704,15 +699,15 @@ public class ModManager : MonoBehaviour
 		int result = -1;
 		foreach (Bomb bomb in GetBombs())
 		{
-			int num = 0;
+			int anchorCount = 0;
 			foreach (KMBombFace face in bomb.GetComponent<KMBomb>().Faces)
 			{
-				num += face.Anchors.Count;
+				anchorCount += face.Anchors.Count;
 			}
 			// Example: faces with 6 and 6 anchors give 12 anchors and a result of 11.
-			if (num - 1 > result)
+			if (anchorCount - 1 > result)
 			{
-				result = num - 1;
+				result = anchorCount - 1;
 			}
 		}
 		return result;
@@ -723,16 +718,16 @@ public class ModManager : MonoBehaviour
 		int result = -1;
 		foreach (Bomb bomb in GetBombs())
 		{
-			int num = 0;
+			int anchorCount = 0;
 			// Only the first face is counted; a bomb with no faces gives 0 anchors and a candidate
 			// of -1.
 			if (bomb.GetComponent<KMBomb>().Faces.Count > 0)
 			{
-				num += bomb.GetComponent<KMBomb>().Faces[0].Anchors.Count;
+				anchorCount += bomb.GetComponent<KMBomb>().Faces[0].Anchors.Count;
 			}
-			if (num - 1 > result)
+			if (anchorCount - 1 > result)
 			{
-				result = num - 1;
+				result = anchorCount - 1;
 			}
 		}
 		return result;
@@ -792,10 +787,10 @@ public class ModManager : MonoBehaviour
 		if (unloadedMods.ContainsKey(modPath))
 		{
 			logger.InfoFormat("Re-enabling mod at path: \"{0}\"", modPath);
-			Mod mod4 = unloadedMods[modPath];
-			AddModContent(mod4);
-			mod4.Reload();
-			loadedMods.Add(modPath, mod4);
+			Mod mod = unloadedMods[modPath];
+			AddModContent(mod);
+			mod.Reload();
+			loadedMods.Add(modPath, mod);
 			unloadedMods.Remove(modPath);
 		}
 		else if (!loadedMods.ContainsKey(modPath))
