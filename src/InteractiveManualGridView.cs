@@ -76,16 +76,16 @@ public class InteractiveManualGridView : MonoBehaviour
 		// One section holds every page; CreateDividedSections is not called here.
 		sections = CreateOneSection();
 		thumbnails = new List<ManualPageThumbnail>();
-		Selectable component = GetComponent<Selectable>();
+		Selectable gridSelectable = GetComponent<Selectable>();
 		foreach(Section section in sections)
 		{
 			for(int i = 0; i < section.PageIndices.Count; i++)
 			{
-				int num = section.PageIndices[i];
-				ManualPageThumbnail manualPageThumbnail = CreateThumbnail(PageNames[num], num, ThumbnailMaterials[num]);
+				int pageIndex = section.PageIndices[i];
+				ManualPageThumbnail manualPageThumbnail = CreateThumbnail(PageNames[pageIndex], pageIndex, ThumbnailMaterials[pageIndex]);
 				thumbnails.Add(manualPageThumbnail);
 				Selectable selectable = manualPageThumbnail.GetComponent<Selectable>();
-				selectable.Parent = component;
+				selectable.Parent = gridSelectable;
 				selectable.OnInteract += manualPageThumbnail.OnInteract;
 				selectable.OnSelect += manualPageThumbnail.OnSelect;
 				selectable.OnDeselect += manualPageThumbnail.OnDeselect;
@@ -134,9 +134,9 @@ public class InteractiveManualGridView : MonoBehaviour
 		// A height of zero or less falls back to the wide layout instead of dividing by zero.
 		if(screenHeight > 0)
 		{
-			float num = (float)screenWidth / (float)screenHeight;
+			float aspectRatio = (float)screenWidth / screenHeight;
 			// A ratio of exactly 1.5 counts as narrow; 16:10 (1.6) and 16:9 (about 1.78) are wide.
-			if(num <= 1.5f)
+			if(aspectRatio <= 1.5f)
 			{
 				return false;
 			}
@@ -146,66 +146,64 @@ public class InteractiveManualGridView : MonoBehaviour
 
 	protected void Layout(bool useWideLayout)
 	{
-		bool state = ModManager.Instance.AreModsEnabled();
-		ModManualWarning.SetActive(state);
-		int num = ((!useWideLayout) ? PAGES_PER_ROW_NARROW_ASPECT_RATIO : PAGES_PER_ROW_WIDE_ASPECT_RATIO);
-		int num2 = 0;
+		bool modsEnabled = ModManager.Instance.AreModsEnabled();
+		ModManualWarning.SetActive(modsEnabled);
+		int pagesPerRow = useWideLayout ? PAGES_PER_ROW_WIDE_ASPECT_RATIO : PAGES_PER_ROW_NARROW_ASPECT_RATIO;
+		int rowCount = 0;
 		foreach(Section section in sections)
 		{
-			num2 += Mathf.CeilToInt((float)section.PageIndices.Count / (float)num);
+			rowCount += Mathf.CeilToInt((float)section.PageIndices.Count / pagesPerRow);
 		}
-		Selectable component = GetComponent<Selectable>();
+		Selectable gridSelectable = GetComponent<Selectable>();
 		// Sized as full rows per section plus one extra row when mods are enabled; for example 23
 		// pages at 6 per row gives 4 rows, 24 slots, plus 6 more for the button row, 30 in total.
-		component.Children = new Selectable[num2 * num + ((!state) ? 0 : num)];
-		component.ChildRowLength = num;
+		gridSelectable.Children = new Selectable[rowCount * pagesPerRow + (modsEnabled ? pagesPerRow : 0)];
+		gridSelectable.ChildRowLength = pagesPerRow;
 		// Centers the row on x = 0; for 6 per row the first column sits at (-3 + 0.5) * 0.225 =
 		// -0.5625.
-		float num3 = ((float)(-num) / 2f + 0.5f) * HORZ_SPACING;
-		Vector3 localPosition = new Vector3(num3, 0.225f, 0f);
-		int num4 = 0;
-		int num5 = 0;
-		int num6 = 0;
-		foreach(Section section2 in sections)
+		float rowStartX = (-pagesPerRow / 2f + 0.5f) * HORZ_SPACING;
+		Vector3 localPosition = new Vector3(rowStartX, 0.225f, 0f);
+		int column = 0;
+		int row = 0;
+		int thumbnailIndex = 0;
+		foreach(Section section in sections)
 		{
-			for(int i = 0; i < section2.PageIndices.Count; i++)
+			for(int i = 0; i < section.PageIndices.Count; i++)
 			{
-				ManualPageThumbnail manualPageThumbnail = thumbnails[num6];
+				ManualPageThumbnail manualPageThumbnail = thumbnails[thumbnailIndex];
 				manualPageThumbnail.SetLocalPosition(localPosition);
-				manualPageThumbnail.RowIndex = num5;
-				Selectable component2 = manualPageThumbnail.GetComponent<Selectable>();
-				component.Children[num5 * num + num4] = component2;
+				manualPageThumbnail.RowIndex = row;
+				gridSelectable.Children[row * pagesPerRow + column] = manualPageThumbnail.GetComponent<Selectable>();
 				localPosition += new Vector3(HORZ_SPACING, 0f, 0f);
-				num4++;
+				column++;
 				// Starts a new row when the current one is full.
-				bool flag = num4 % num == 0;
-				if(flag)
+				if(column % pagesPerRow == 0)
 				{
-					localPosition = new Vector3(num3, localPosition.y - VERT_SPACING, 0f);
-					num4 = 0;
-					num5++;
+					localPosition = new Vector3(rowStartX, localPosition.y - VERT_SPACING, 0f);
+					column = 0;
+					row++;
 				}
-				num6++;
+				thumbnailIndex++;
 			}
 			// A new row starts after every section; if the section ended on a full row, this adds
 			// a blank row's gap.
-			localPosition = new Vector3(num3, localPosition.y - VERT_SPACING, 0f);
-			num4 = 0;
-			num5++;
+			localPosition = new Vector3(rowStartX, localPosition.y - VERT_SPACING, 0f);
+			column = 0;
+			row++;
 		}
-		if(state)
+		if(modsEnabled)
 		{
 			// The mod button takes the second-to-last slot of the extra row, not a column in the
 			// middle.
-			component.Children[component.Children.Length - 2] = ModManualButton;
+			gridSelectable.Children[gridSelectable.Children.Length - 2] = ModManualButton;
 		}
 		// Init runs after Children is rebuilt so selection navigation uses the new grid.
-		component.Init();
+		gridSelectable.Init();
 	}
 
 	protected List<Section> CreateDividedSections()
 	{
-		List<Section> list = new List<Section>
+		return new List<Section>
 		{
 			new Section
 			{
@@ -232,7 +230,6 @@ public class InteractiveManualGridView : MonoBehaviour
 				PageIndices = new List<int> { 20, 21, 22 }
 			}
 		};
-		return list;
 	}
 
 	protected List<Section> CreateOneSection()
@@ -246,8 +243,7 @@ public class InteractiveManualGridView : MonoBehaviour
 		{
 			section.PageIndices.Add(i);
 		}
-		List<Section> list = new List<Section> { section };
-		return list;
+		return new List<Section> { section };
 	}
 
 	public void SetParentManual(InteractiveManual manual)
@@ -257,7 +253,7 @@ public class InteractiveManualGridView : MonoBehaviour
 
 	public ManualPageThumbnail CreateThumbnail(string pageName, int pageIndex, Material material)
 	{
-		ManualPageThumbnail manualPageThumbnail = Object.Instantiate(ThumbnailPrefab, Vector3.zero, Quaternion.identity) as ManualPageThumbnail;
+		ManualPageThumbnail manualPageThumbnail = Object.Instantiate(ThumbnailPrefab, Vector3.zero, Quaternion.identity);
 		manualPageThumbnail.transform.parent = thumbnailsContainer.transform;
 		manualPageThumbnail.DisplayText = pageName;
 		manualPageThumbnail.name = "Thumbnail (" + pageName + ")";
@@ -300,22 +296,22 @@ public class InteractiveManualGridView : MonoBehaviour
 
 	public void SetCurrentRow(int desiredRow)
 	{
-		bool flag = false;
+		bool scroll = false;
 		// Scrolls only when the row is outside the visible window; with 2 visible rows and top row
 		// 0, row 2 moves the top row to 1.
 		if(desiredRow < currentTopRow)
 		{
 			currentTopRow = desiredRow;
-			flag = true;
+			scroll = true;
 		}
 		else if(currentTopRow + ROWS_VISIBLE_AT_ONE_TIME - 1 < desiredRow)
 		{
 			currentTopRow = desiredRow - (ROWS_VISIBLE_AT_ONE_TIME - 1);
-			flag = true;
+			scroll = true;
 		}
-		if(flag)
+		if(scroll)
 		{
-			float y = (float)currentTopRow * VERT_SPACING;
+			float y = currentTopRow * VERT_SPACING;
 			// Cancels any scroll still running so quick moves don't stack tweens on the container.
 			LeanTween.cancel(thumbnailsContainer);
 			LeanTween.moveLocalY(thumbnailsContainer, y, 0.12f);

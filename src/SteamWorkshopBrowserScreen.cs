@@ -103,17 +103,16 @@ public class SteamWorkshopBrowserScreen : MenuScreen
 		}
 		// Runs after the tag buttons and entries are created so that Cancel on any of them also
 		// goes back.
-		Selectable[] componentsInChildren = GetComponentsInChildren<Selectable>();
-		foreach (Selectable childSelectable in componentsInChildren)
+		foreach (Selectable childSelectable in GetComponentsInChildren<Selectable>())
 		{
 			childSelectable.OnCancel += HandleBack;
 		}
 		// Reverse order leaves entry_0 first under the results parent, ahead of its other
 		// children. Entries stay hidden until a query fills them.
-		for (int num = (int)NUM_ENTRIES_PER_PAGE - 1; num >= 0; num--)
+		for (int i = (int)NUM_ENTRIES_PER_PAGE - 1; i >= 0; i--)
 		{
-			workshopItemEntries[num].transform.SetAsFirstSibling();
-			workshopItemEntries[num].gameObject.SetActive(false);
+			workshopItemEntries[i].transform.SetAsFirstSibling();
+			workshopItemEntries[i].gameObject.SetActive(false);
 		}
 	}
 
@@ -212,19 +211,19 @@ public class SteamWorkshopBrowserScreen : MenuScreen
 		{
 			list.Add(tagButton.GetComponent<Selectable>());
 		}
-		int num = 0;
+		int activeEntryCount = 0;
 		for (int i = 0; i < workshopItemEntries.Count; i++)
 		{
 			if (workshopItemEntries[i].gameObject.activeSelf)
 			{
 				list.Add(workshopItemEntries[i].GetComponent<Selectable>());
-				num++;
+				activeEntryCount++;
 			}
 		}
 		// Pads the result rows to whole rows of five so Prev/Next and Back keep their columns.
 		// With 7 entries, (5 - 7 % 5) % 5 = 3 nulls; with 10 or 0 entries, none.
-		int num2 = (selectable.ChildRowLength - num % selectable.ChildRowLength) % selectable.ChildRowLength;
-		for (int j = 0; j < num2; j++)
+		int padding = (selectable.ChildRowLength - activeEntryCount % selectable.ChildRowLength) % selectable.ChildRowLength;
+		for (int j = 0; j < padding; j++)
 		{
 			list.Add(null);
 		}
@@ -346,11 +345,11 @@ public class SteamWorkshopBrowserScreen : MenuScreen
 		if (SteamWorkshopUtil.CheckEResults(results, SteamWorkshopUtil.CheckType.NOT_STRICT, SteamWorkshopUtil.ErrorScreen.SHOW_ERROR_SCREEN))
 		{
 			// Example: start 20 with 23 results shows "21-23 of 23".
-			uint num = startingEntryIndex + 1u;
-			uint num2 = (uint)Mathf.Min(totalResults, startingEntryIndex + NUM_ENTRIES_PER_PAGE);
+			uint firstShown = startingEntryIndex + 1u;
+			uint lastShown = (uint)Mathf.Min(totalResults, startingEntryIndex + NUM_ENTRIES_PER_PAGE);
 			if (totalResults > 0)
 			{
-				PageDisplay.text = string.Format("{0}-{1} of {2}", num, num2, totalResults);
+				PageDisplay.text = string.Format("{0}-{1} of {2}", firstShown, lastShown, totalResults);
 				Status.text = string.Empty;
 			}
 			else
@@ -358,19 +357,19 @@ public class SteamWorkshopBrowserScreen : MenuScreen
 				PageDisplay.text = string.Empty;
 				Status.text = "No results";
 			}
-			int num3 = Mathf.Min(workshopItemEntries.Count, modInfos.Count);
+			int entryCount = Mathf.Min(workshopItemEntries.Count, modInfos.Count);
 			// Entries are read from the position startingEntryIndex % 50 within modInfos. For
 			// example, index 60 reads modInfos[10] onward. The i < modInfos.Count check stops
 			// early when fewer items remain.
-			int num4 = (int)(startingEntryIndex % 50);
-			int num5 = 0;
-			for (int i = num4; i < num4 + num3; i++)
+			int firstResult = (int)(startingEntryIndex % SteamUGC.kNumUGCResultsPerPage);
+			int entryIndex = 0;
+			for (int i = firstResult; i < firstResult + entryCount; i++)
 			{
 				if (i < modInfos.Count)
 				{
-					workshopItemEntries[num5].gameObject.SetActive(true);
-					workshopItemEntries[num5].SetData(modInfos[i]);
-					num5++;
+					workshopItemEntries[entryIndex].gameObject.SetActive(true);
+					workshopItemEntries[entryIndex].SetData(modInfos[i]);
+					entryIndex++;
 				}
 			}
 		}
