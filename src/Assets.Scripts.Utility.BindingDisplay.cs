@@ -87,14 +87,13 @@ public class BindingDisplay : MonoBehaviour
 						}
 						else
 						{
-							KeyCombo keyCombo = Assets.Scripts.Utility.BindingUtil.GetKeyCombo(playerActionFromSet, actionSet);
-							string text = keyCombo.ToString();
+							string keyName = Assets.Scripts.Utility.BindingUtil.GetKeyCombo(playerActionFromSet, actionSet).ToString();
 							// Drops the " Arrow" suffix, so an arrow key name such as "Up Arrow"
 							// reads "Up".
-							text = text.Replace(" Arrow", string.Empty);
-							if(!combinedText.Contains(text))
+							keyName = keyName.Replace(" Arrow", string.Empty);
+							if(!combinedText.Contains(keyName))
 							{
-								combinedText.Add(text);
+								combinedText.Add(keyName);
 							}
 						}
 					}
@@ -108,7 +107,7 @@ public class BindingDisplay : MonoBehaviour
 					for(int k = 1; k < combinedIcons.Count; k++)
 					{
 						ButtonCallout buttonCallout = UnityEngine.Object.Instantiate(ButtonCallout);
-						buttonCallout.transform.parent = base.transform;
+						buttonCallout.transform.parent = transform;
 						// The k-th clone sits k template widths plus spacing along, so the icons
 						// form one row with none on top of another.
 						buttonCallout.transform.localPosition = ButtonCallout.transform.localPosition + new Vector3((ButtonCallout.GetSize().x + HorzSpacing) * k, 0f, 0f);

@@ -65,7 +65,7 @@ public class ButtonCallout : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool found = false;
 		if(actionSet != null && !string.IsNullOrEmpty(PlayerAction))
 		{
 			foreach(PlayerAction action in actionSet.Actions)
@@ -73,12 +73,12 @@ public class ButtonCallout : MonoBehaviour
 				if(action.Name.Equals(PlayerAction))
 				{
 					Set(action);
-					flag = true;
+					found = true;
 					break;
 				}
 			}
 		}
-		if(!flag)
+		if(!found)
 		{
 			if(actionSet == null)
 			{
@@ -100,11 +100,11 @@ public class ButtonCallout : MonoBehaviour
 		{
 			// With no device or InputDevice.Null the keyboard bindings are shown; otherwise only
 			// bindings whose DeviceName matches the active device are used.
-			bool flag = actionSet.Device == null || actionSet.Device == InputDevice.Null;
-			string text = ((!flag) ? actionSet.Device.Name : "Keyboard");
+			bool useKeyboard = actionSet.Device == null || actionSet.Device == InputDevice.Null;
+			string deviceName = useKeyboard ? "Keyboard" : actionSet.Device.Name;
 			foreach(BindingSource binding in action.Bindings)
 			{
-				if(binding.DeviceName == text)
+				if(binding.DeviceName == deviceName)
 				{
 					switch(binding.BindingSourceType)
 					{
@@ -305,17 +305,17 @@ public class ButtonCallout : MonoBehaviour
 	/// </summary>
 	public Vector3 GetSize()
 	{
-		Vector3 zero = Vector3.zero;
+		Vector3 size = Vector3.zero;
 		if(Icon.gameObject.activeSelf)
 		{
 			// Renderer bounds are already in world space; the text's bounds are its mesh's own.
-			zero = Icon.GetComponent<MeshRenderer>().bounds.size;
+			size = Icon.GetComponent<MeshRenderer>().bounds.size;
 		}
 		else if(FallbackText.gameObject.activeSelf)
 		{
-			zero = FallbackText.bounds.size;
-			zero.Scale(FallbackText.transform.lossyScale);
+			size = FallbackText.bounds.size;
+			size.Scale(FallbackText.transform.lossyScale);
 		}
-		return zero;
+		return size;
 	}
 }
