@@ -11,15 +11,13 @@ public class HelpHUD : MonoBehaviour
 
 	public void ShowGamepadObjects(bool show)
 	{
-		GameObject[] gamepadObjectsSandalone = GamepadObjectsSandalone;
-		foreach(GameObject gameObject in gamepadObjectsSandalone)
+		foreach(GameObject gamepadObject in GamepadObjectsSandalone)
 		{
-			gameObject.SetActive(show);
+			gamepadObject.SetActive(show);
 		}
-		GameObject[] keyboardSandalone = KeyboardSandalone;
-		foreach(GameObject gameObject2 in keyboardSandalone)
+		foreach(GameObject keyboardObject in KeyboardSandalone)
 		{
-			gameObject2.SetActive(!show);
+			keyboardObject.SetActive(!show);
 		}
 	}
 }

@@ -18,29 +18,25 @@ public class HelpOverlay : MonoBehaviour
 	/// </summary>
 	public void SetTwoPageViewObjects(bool show)
 	{
-		GameObject[] twoPageViewObjectsStandalone = TwoPageViewObjectsStandalone;
-		foreach(GameObject gameObject in twoPageViewObjectsStandalone)
+		foreach(GameObject twoPageViewObject in TwoPageViewObjectsStandalone)
 		{
-			gameObject.SetActive(show);
+			twoPageViewObject.SetActive(show);
 		}
-		GameObject[] noTwoPageViewObjectsStandalone = NoTwoPageViewObjectsStandalone;
-		foreach(GameObject gameObject2 in noTwoPageViewObjectsStandalone)
+		foreach(GameObject noTwoPageViewObject in NoTwoPageViewObjectsStandalone)
 		{
-			gameObject2.SetActive(!show);
+			noTwoPageViewObject.SetActive(!show);
 		}
 	}
 
 	public void ShowGamepadObjects(bool show)
 	{
-		GameObject[] gamepadObjectsSandalone = GamepadObjectsSandalone;
-		foreach(GameObject gameObject in gamepadObjectsSandalone)
+		foreach(GameObject gamepadObject in GamepadObjectsSandalone)
 		{
-			gameObject.SetActive(show);
+			gamepadObject.SetActive(show);
 		}
-		GameObject[] keyboardSandalone = KeyboardSandalone;
-		foreach(GameObject gameObject2 in keyboardSandalone)
+		foreach(GameObject keyboardObject in KeyboardSandalone)
 		{
-			gameObject2.SetActive(!show);
+			keyboardObject.SetActive(!show);
 		}
 	}
 }

@@ -33,7 +33,7 @@ public class InteractiveManualLargePageView : MonoBehaviour
 	{
 		get
 		{
-			return Screen.height <= 0 || (float)Screen.width / (float)Screen.height > 1.5f;
+			return Screen.height <= 0 || (float)Screen.width / Screen.height > 1.5f;
 		}
 	}
 

@@ -93,7 +93,7 @@ public class ModWarningScreen : MenuScreen
         // Input is released first. The exit to the setup state is passed as the callback, so it
         // runs only once the screen has left.
         ReleaseSelection();
-        LeaveScreen(new System.Action(SceneManager.Instance.ModManagerState.ExitToSetupState), true );
+        LeaveScreen(SceneManager.Instance.ModManagerState.ExitToSetupState, true );
 
         return false;
     }
